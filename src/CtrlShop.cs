@@ -1,0 +1,81 @@
+using UnityEngine;
+public class CtrlShop : CtrlScene
+{
+	/// <summary>
+	/// Shop overlay with four cash buttons (ids 10 to 13) and a close button (id 999).
+	/// </summary>
+	private const int px = 8;
+	private const int py = 220;
+	private CacheImage ci = new CacheImage();
+	public string[] strShopBtn = new string[]
+	{
+		"1000",
+		"2000",
+		"5000",
+		"10000",
+		"30000"
+	};
+	public override void prepare()
+	{
+		this.setBounds(0, 0, GameManager.ASW, GameManager.ASH);
+		int num = 0;
+		int num2 = 242;
+		int num3 = 126;
+		// Buttons sit 126 apart starting 242 left of centre: x = cx - 242, -116, +10, +136.
+		CtrlButton ctrlButton = new CtrlButton(GameManager.cx - num2 + num * num3, GameManager.cy - 90, new Image2D(4, "cash_10", true));
+		ctrlButton.setNotify(new CtrlNotify(this, 10 + num));
+		this.addChild(ctrlButton);
+		num++;
+		CtrlButton ctrlButton2 = new CtrlButton(GameManager.cx - num2 + num * num3, GameManager.cy - 90, new Image2D(4, "cash_50", true));
+		ctrlButton2.setNotify(new CtrlNotify(this, 10 + num));
+		this.addChild(ctrlButton2);
+		num++;
+		CtrlButton ctrlButton3 = new CtrlButton(GameManager.cx - num2 + num * num3, GameManager.cy - 90, new Image2D(4, "cash_100", true));
+		ctrlButton3.setNotify(new CtrlNotify(this, 10 + num));
+		this.addChild(ctrlButton3);
+		num++;
+		CtrlButton ctrlButton4 = new CtrlButton(GameManager.cx - num2 + num * num3, GameManager.cy - 90, new Image2D(4, "cash_500", true));
+		ctrlButton4.setNotify(new CtrlNotify(this, 10 + num));
+		this.addChild(ctrlButton4);
+		CtrlButton child = new CtrlButton(GameManager.cx + 230, GameManager.cy - 164, new Image2D(4, "x", true));
+		child.setNotify(new CtrlNotify(this, 999));
+		this.addChild(child);
+		Ctrl.theSoundMgr.playFX(9);
+	}
+	public override void release()
+	{
+		this.removeAllChild();
+		this.ci.release();
+		this.ci = null;
+	}
+	public override void onPaint()
+	{
+		Graphics2D.setColor(2147483648u);
+		Graphics2D.fillRect(0f, 0f, (float)GameManager.ASW, (float)GameManager.ASH);
+		this.ci.draw(4, "back", (float)GameManager.cx, (float)GameManager.cy, exPlane.Anchor.MidCenter, true);
+		this.ci.draw(4, "spade-shop", (float)GameManager.cx, (float)(GameManager.cy - 144), exPlane.Anchor.MidCenter, true);
+		base.onPaint();
+		// Runs after children paint so a notification raised this frame switches scene on the same
+		// frame.
+		this.procBtnNotification();
+	}
+	private void procBtnNotification()
+	{
+		// -1 means nothing pending; it is reset after handling so each press switches scene once.
+		if (this.nNotificationID < 0)
+		{
+			return;
+		}
+		if (this.nNotificationID == 999)
+		{
+			Debug.Log("999 EXIT");
+			// Closing covers the screen with a fill at the image depth before the scene changes.
+			Graphics2D.setZ(Image2D.depth);
+			Graphics2D.setColor(0u);
+			Graphics2D.fillRect(0f, 0f, (float)GameManager.ASW, (float)GameManager.ASH);
+		}
+		// The notification id is used directly as the next scene number.
+		MainApp.getInstance.nScene = this.nNotificationID;
+		this.nNotificationID = -1;
+	}
+}
