@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs the host as its program does, with unpaced frames, in an assembly context of its
+/// own, so that each run starts the engine and the game afresh.</summary>
+sealed class GameRun {
+	sealed class Isolated : AssemblyLoadContext {
+		protected override Assembly Load(AssemblyName name) {
+			if (name.Name != "Host" && name.Name != "Game" && name.Name != "UnityEngine") return null;
+			return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
+		}
+	}
+
+	readonly Isolated context = new Isolated();
+	readonly StringWriter output = new StringWriter();
+	readonly object host;
+	readonly MethodInfo run;
+	public readonly string data;
+
+	public GameRun(string data, params string[] options) {
+		this.data = data ?? NewFolder();
+		string[] args = new string[options.Length + 3];
+		args[0] = "--unpaced";
+		args[1] = "--data";
+		args[2] = this.data;
+		options.CopyTo(args, 3);
+		Type type = context.LoadFromAssemblyName(new AssemblyName("Host")).GetType("Host");
+		host = Activator.CreateInstance(type, new object[] { args, output });
+		run = type.GetMethod("Run");
+	}
+
+	public static string NewFolder() {
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	/// <summary>Runs the commands, one a line, and gives what the host printed meanwhile.</summary>
+	public string Do(string commands) {
+		int from = output.GetStringBuilder().Length;
+		foreach (string line in commands.Split('\n')) run.Invoke(host, new object[] { line });
+		return output.ToString().Substring(from);
+	}
+
+	public string Shot() {
+		return Do("shot");
+	}
+
+	/// <summary>Runs short waits until the screen shows the text; fails after the real-time limit.</summary>
+	public string WaitFor(string text, double seconds = 10) {
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		string seen;
+		while (!(seen = Do("wait 0.1\nshot")).Contains(text)) {
+			Assert.True(DateTime.Now < end, "never saw \"" + text + "\"; last:\n" + seen);
+			Thread.Sleep(5);
+		}
+		return seen;
+	}
+
+	public string Log { get { return output.ToString(); } }
+}
