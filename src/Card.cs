@@ -6,6 +6,12 @@ using UnityEngine;
 /// </summary>
 public class Card
 {
+	public const int CARDANI_CENTER_MOVE = 2;
+	public const int CARDANI_NO_CARD_DECK_MOVE = 4;
+	public const int CARDANI_OPEN_CARD_KILL_MOVE = 5;
+	public const int CARDANI_OPEN_CARD_MISS = 6;
+	public const int CARDANI_MISS = 7;
+
 	public Image2D img, imgBihind, imgBack;
 	public int idx;
 	public int m_nXpos;

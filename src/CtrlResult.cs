@@ -435,11 +435,11 @@ public class CtrlResult : CtrlScene {
 			// Gauge values are percentages; at 40 and an image 300 wide, the clip keeps the left
 			// 120 pixels.
 			if (nPrevLevelGage > 0) {
-				img_level_prev_gage.draw(GameManager.cx - (180), GameManager.cy + 50).setkikoClipping(0, 0, (int)(nPrevLevelGage * img_level_prev_gage.getWidth() / 100f), (int)img_level_prev_gage.getHeight());
+				img_level_prev_gage.draw(GameManager.cx - (180), GameManager.cy + 50).setClipping(0, 0, (int)(nPrevLevelGage * img_level_prev_gage.getWidth() / 100f), (int)img_level_prev_gage.getHeight());
 			}
 
 			if (nAddLevelGage > 0) {
-				img_level_now_gage.draw(GameManager.cx - (180), GameManager.cy + 50).setkikoClipping(0, 0, (int)(nAddLevelGage * img_level_now_gage.getWidth() / 100f), (int)img_level_now_gage.getHeight());
+				img_level_now_gage.draw(GameManager.cx - (180), GameManager.cy + 50).setClipping(0, 0, (int)(nAddLevelGage * img_level_now_gage.getWidth() / 100f), (int)img_level_now_gage.getHeight());
 			}
 			img_level_gage_box.draw(GameManager.cx - (180), GameManager.cy + 50);
 		}

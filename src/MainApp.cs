@@ -2013,7 +2013,7 @@ public class MainApp : MainBase
 				ctrlNetworkGame.QuitGame();
 				Debug.Log ("Server Send QUIT MESSGAE!!");
 			}
-			ctrlNetworkGame.elrotorGameResult(System.Convert.ToInt32(StageInfo.getInstance.getOtherPID()));
+			ctrlNetworkGame.kikoGameResult(System.Convert.ToInt32(StageInfo.getInstance.getOtherPID()));
 			ctrlNetworkGame.clearEffectAll();
 		}
 			
@@ -2041,7 +2041,7 @@ public class MainApp : MainBase
 	private void ResultPopupMainMove() {
 		ctrlNetworkGame.QuitGame();
 		if (!PacketSyncInfo.getInstance.IsAiMode()) {
-			ctrlNetworkGame.elrotorGameResult(PacketSyncInfo.getInstance.getWinID());
+			ctrlNetworkGame.kikoGameResult(PacketSyncInfo.getInstance.getWinID());
 		}
 		returnState();
 		MainJob.Enqueue(JOB.HANDSHAKE);
@@ -2054,8 +2054,8 @@ public class MainApp : MainBase
 	
 	private void RoomLeave() {
 		ctrlNetworkGame.QuitGame();
-		if ( PacketSyncInfo.getInstance.IsAiMode()) ctrlNetworkGame.elrotorGameResult2(System.Convert.ToInt32(StageInfo.getInstance.getOtherPID()));
-		else ctrlNetworkGame.elrotorGameResult2(my.RID);
+		if ( PacketSyncInfo.getInstance.IsAiMode()) ctrlNetworkGame.kikoGameResult2(System.Convert.ToInt32(StageInfo.getInstance.getOtherPID()));
+		else ctrlNetworkGame.kikoGameResult2(my.RID);
 		
 		returnState();
 		MainJob.Enqueue(JOB.HANDSHAKE);

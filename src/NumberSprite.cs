@@ -12,7 +12,7 @@ public class NumberSprite
 	private long nCurNum; 
 	public Image2D imgPlus;
 
-	public NumberSprite(int nAtlas, long n, int max, bool _bComma)
+	public NumberSprite(int nAtlas, long n, int max, bool _bComma = false)
     {
         this.nAtlas = nAtlas;
 		maxLen = max;

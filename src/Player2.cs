@@ -29,6 +29,7 @@ public class Player2
     public Floor			m_pFloor;
     public int				m_nPlayerKind;
     public Card[]			m_pOpenCard			= new Card[4];
+	public bool[]			m_bCommandSend		= new bool[4];
     public System.Collections.Generic.List<Card>		m_pCloseCard		= new System.Collections.Generic.List<Card>();
 
 	private Card			m_pPutCard;

@@ -52,7 +52,7 @@ public class RMS
 		File.Delete(Application.persistentDataPath + "/" + strFileName);
 	}
 
-	public bool open(string strKey, bool bWrite)
+	public bool open(string strKey, bool bWrite = false)
 	{
 		strKey = Application.persistentDataPath + "/" + strKey;
 		nPosition = 0;

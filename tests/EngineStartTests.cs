@@ -7,15 +7,17 @@ public class EngineStartTests {
 	[Fact]
 	public void LogoLoadsMainGameOnATap() {
 		GameRun game = new GameRun(null);
-		Assert.DoesNotContain("MainGame", game.Do("wait 1"));
-		Assert.Contains("Level 'MainGame'", game.Do("tap 500 300"));
+		GameRun.NoServer();
+		Assert.Contains("scene=ElroroLogo", game.Do("wait 1\nshot"));
+		Assert.Contains("scene=MainGame", game.Do("tap 500 300\nshot"));
 	}
 
 	[Fact]
 	public void LogoLoadsMainGameByItselfAfterTenSeconds() {
+		GameRun.NoServer();
 		GameRun game = new GameRun(null);
-		Assert.DoesNotContain("MainGame", game.Do("wait 9.8"));
-		Assert.Contains("Level 'MainGame'", game.Do("wait 0.5"));
+		Assert.Contains("scene=ElroroLogo", game.Do("wait 9.8\nshot"));
+		Assert.Contains("scene=MainGame", game.Do("wait 0.5\nshot"));
 	}
 
 	[Fact]

@@ -22,6 +22,7 @@ sealed class GameRun {
 	readonly object host;
 	readonly MethodInfo run;
 	public readonly string data;
+	public bool quit;
 
 	public GameRun(string data, params string[] options) {
 		this.data = data ?? NewFolder();
@@ -44,7 +45,9 @@ sealed class GameRun {
 	/// <summary>Runs the commands, one a line, and gives what the host printed meanwhile.</summary>
 	public string Do(string commands) {
 		int from = output.GetStringBuilder().Length;
-		foreach (string line in commands.Split('\n')) run.Invoke(host, new object[] { line });
+		foreach (string line in commands.Split('\n')) {
+			if (!quit) quit = !(bool)run.Invoke(host, new object[] { line });
+		}
 		return output.ToString().Substring(from);
 	}
 
@@ -64,4 +67,12 @@ sealed class GameRun {
 	}
 
 	public string Log { get { return output.ToString(); } }
+
+	/// <summary>Points the game's session at a port of this machine where nothing listens.</summary>
+	public static void NoServer() {
+		System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		l.Start();
+		Environment.SetEnvironmentVariable("GAMESERVER_ADDRESS", "127.0.0.1:" + ((System.Net.IPEndPoint)l.LocalEndpoint).Port);
+		l.Stop();
+	}
 }

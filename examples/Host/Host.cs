@@ -1,7 +1,7 @@
 // The start: plays the engine's part for the game's scripts and no more. It registers the scenes
 // as the engine's build settings would, runs frames while a typed command runs, and prints what is
-// on the screen. Commands, one a line: wait SECONDS, tap X Y, drag X1 Y1 X2 Y2, key NAME, shot,
-// quit (positions in design pixels of the 1024x600 screen, origin top left).
+// on the screen. Commands, one a line: wait SECONDS, tap X Y, drag X1 Y1 X2 Y2, key NAME, type TEXT,
+// pause, resume, shot, quit (positions in design pixels of the 1024x600 screen, origin top left).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -9,6 +9,7 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using UnityEngine;
+using com.unity3d.player;
 
 public class Host {
 	readonly TextWriter output;
@@ -29,7 +30,11 @@ public class Host {
 			}
 		}
 		Engine.log = output;
+		UnityPlayer.currentActivity = new GameActivity();
+		Engine.AddPrefab("SysFont", typeof(SysFontText), typeof(Renderer));
+		Engine.AddPrefab("soundMgr", typeof(AudioSource));
 		Engine.AddScene("ElroroLogo", () => new GameObject("ElroroLogo").AddComponent<SceneElroroLogo>());
+		Engine.AddScene("MainGame", () => new GameObject("MainGame").AddComponent<SceneMainGame>());
 		Engine.AddScene("Test", () => {
 			GameObject test = new GameObject("Test");
 			test.AddComponent<GUITexture>();
@@ -59,6 +64,12 @@ public class Host {
 				case "tap": Touch(Number(a[1]), Number(a[2]), Number(a[1]), Number(a[2])); break;
 				case "drag": Touch(Number(a[1]), Number(a[2]), Number(a[3]), Number(a[4])); break;
 				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); Frames(1); break;
+				case "type":
+					if (!iPhoneKeyboard.Finish(line.Trim().Substring(4).Trim())) output.WriteLine("no keyboard is open");
+					Frames(1);
+					break;
+				case "pause": Engine.Broadcast("OnApplicationPause", true); Frames(1); break;
+				case "resume": Engine.Broadcast("OnApplicationPause", false); Frames(1); break;
 				case "shot": Shot(); break;
 				case "quit": Engine.quit = true; break;
 				default: output.WriteLine("unknown command: " + line); break;
@@ -110,14 +121,41 @@ public class Host {
 		List<KeyValuePair<float, string>> items = new List<KeyValuePair<float, string>>();
 		foreach (GameObject go in Engine.Objects()) {
 			if (!go.activeSelf) continue;
+			Vector3 p = go.transform.position;
+			exSprite sprite = go.GetComponent<exSprite>();
+			if (sprite != null) {
+				string alpha = sprite.color.a < 1 ? " alpha=" + Format(sprite.color.a) : "";
+				items.Add(Item(p.z, "sprite " + sprite.spriteName + Box(p.x, p.y, sprite.width, sprite.height) + " z=" + Format(p.z) + alpha));
+			}
+			SysFontText text = go.GetComponent<SysFontText>();
+			if (text != null && !string.IsNullOrEmpty(text.Text)) {
+				int pivot = (int)text.Pivot;
+				float w = text.TextWidthPixels, h = text.TextHeightPixels;
+				items.Add(Item(p.z, "text \"" + text.Text.Replace("\n", "\\n") + "\"" + Box(p.x - pivot % 3 * w / 2, p.y - pivot / 3 * h / 2, w, h) + " z=" + Format(p.z)));
+			}
+			ParticleSystem effect = go.GetComponent<ParticleSystem>();
+			if (effect != null && effect.isPlaying) items.Add(Item(p.z, "effect " + go.name + " at " + Format(p.x) + "," + Format(p.y)));
 			GUITexture gt = go.GetComponent<GUITexture>();
 			if (gt != null) items.Add(Item(0, "guitexture " + (gt.texture == null ? "(none)" : gt.texture.name + " " + gt.texture.width + "x" + gt.texture.height)));
 		}
-		items.Sort((p, q) => q.Key.CompareTo(p.Key));
+		items.Sort((a, b) => b.Key.CompareTo(a.Key));
+		foreach (KeyValuePair<Rect, string> label in GUI.labels) {
+			Rect r = label.Key;
+			items.Add(Item(0, "label \"" + label.Value.Replace("\n", "\\n") + "\"" + Box(r.x, r.y, r.width, r.height)));
+		}
+		if (iPhoneKeyboard.opened != null) items.Add(Item(0, "keyboard open \"" + iPhoneKeyboard.opened.placeholder + "\""));
 		output.WriteLine("shot scene=" + Engine.sceneName + " frame=" + Engine.frameCount + " time=" + Engine.time.ToString("0.00", CultureInfo.InvariantCulture));
 		foreach (KeyValuePair<float, string> item in items) output.WriteLine("  " + item.Value);
 		output.WriteLine("end shot");
 		output.Flush();
+	}
+
+	static string Box(float x, float y, float w, float h) {
+		return " at " + Format(x) + "," + Format(y) + " " + Format(w) + "x" + Format(h);
+	}
+
+	static string Format(float f) {
+		return f.ToString("0.##", CultureInfo.InvariantCulture);
 	}
 
 	static KeyValuePair<float, string> Item(float z, string text) {

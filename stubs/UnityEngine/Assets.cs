@@ -38,6 +38,26 @@ namespace UnityEngine {
 		}
 	}
 
+	public sealed class Font : Object {
+	}
+
+	public sealed class AudioClip : Object {
+	}
+
+	/// <summary>A sound player: it keeps its clip, volume and settings; no sound is made.</summary>
+	public sealed class AudioSource : Behaviour {
+		public AudioClip clip { get; set; }
+		public float volume { get; set; }
+		public float pan { get; set; }
+		public float panLevel { get; set; }
+		public bool loop { get; set; }
+		public bool isPlaying { get; private set; }
+
+		public void Play() {
+			isPlaying = clip != null;
+		}
+	}
+
 	public sealed class WWW {
 		static readonly HttpClient client = new HttpClient();
 		readonly string url;

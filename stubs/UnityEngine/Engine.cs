@@ -24,7 +24,7 @@ namespace UnityEngine {
 		internal static int level = -1;
 		static int pendingLevel = -1;
 		static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
-		static readonly List<Action> posted = new List<Action>();
+		static readonly List<KeyValuePair<float, Action>> posted = new List<KeyValuePair<float, Action>>();
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
 
@@ -60,9 +60,10 @@ namespace UnityEngine {
 			return new List<GameObject>(objects);
 		}
 
-		/// <summary>Runs an action on the main thread at the start of the next frame.</summary>
-		public static void Post(Action action) {
-			lock (posted) posted.Add(action);
+		/// <summary>Runs an action on the main thread at the start of a frame, once the delay (game
+		/// seconds) has passed: the next frame when there is none.</summary>
+		public static void Post(Action action, float delay = 0) {
+			lock (posted) posted.Add(new KeyValuePair<float, Action>(time + delay, action));
 		}
 
 		public static void RequestLoad(int index) {
@@ -84,9 +85,14 @@ namespace UnityEngine {
 		public static void Frame() {
 			frameCount++;
 			time += FrameTime;
-			List<Action> todo;
-			lock (posted) { todo = new List<Action>(posted); posted.Clear(); }
-			foreach (Action a in todo) Guard(a);
+			List<Action> due = new List<Action>();
+			lock (posted) {
+				foreach (KeyValuePair<float, Action> p in posted) {
+					if (p.Key < time) due.Add(p.Value);
+				}
+				posted.RemoveAll(p => p.Key < time);
+			}
+			foreach (Action a in due) Guard(a);
 			List<MonoBehaviour> all = Behaviours();
 			foreach (MonoBehaviour mb in all) {
 				if (!mb.started && Alive(mb)) { mb.started = true; Send(mb, "Start"); }

@@ -38,6 +38,7 @@ namespace UnityEngine {
 	public class Component : Object {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
+		public Renderer renderer { get { return gameObject.renderer; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
 		public T GetComponent<T>() where T : Component {
@@ -83,6 +84,8 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return t; } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public bool activeSelf { get { return isActive; } }
 		public bool active { get { return isActive; } set { SetActive(value); } }
 
@@ -147,6 +150,40 @@ namespace UnityEngine {
 
 		public IEnumerator GetEnumerator() {
 			return new List<Transform>(children).GetEnumerator();
+		}
+	}
+
+	public class Renderer : Component {
+		Material shared;
+
+		public Material material {
+			get { return shared ?? (shared = new Material()); }
+			set { shared = value; }
+		}
+	}
+
+	public class Material : Object {
+		public Texture mainTexture { get; set; }
+	}
+
+	/// <summary>A particle effect: nothing is drawn; it plays from Play() for its start delay and
+	/// duration, or until Stop() when it loops.</summary>
+	public sealed class ParticleSystem : Component {
+		float startedAt = -1;
+		public float startDelay;
+		public float duration = 1f;
+		public bool loop;
+
+		public bool isPlaying {
+			get { return startedAt >= 0 && (loop || Engine.time < startedAt + startDelay + duration); }
+		}
+
+		public void Play() {
+			startedAt = Engine.time;
+		}
+
+		public void Stop() {
+			startedAt = -1;
 		}
 	}
 

@@ -39,4 +39,46 @@ namespace UnityEngine {
 			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 	}
+
+	public struct Color {
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a) {
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+	}
+
+	public struct Rect {
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float left, float top, float width, float height) {
+			x = left;
+			y = top;
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	public struct Quaternion {
+		public static Quaternion identity { get { return new Quaternion(); } }
+	}
+
+	/// <summary>Only translation and scale; rotation is not kept.</summary>
+	public struct Matrix4x4 {
+		public Vector3 translation;
+		public Vector3 scale;
+
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) {
+			return new Matrix4x4 { translation = pos, scale = s };
+		}
+	}
 }

@@ -1,0 +1,5 @@
+/// <summary>
+/// The stage-select popup of the single game.
+/// </summary>
+public class CtrlStageSelect : CtrlScene {
+}
