@@ -435,7 +435,7 @@ public class CtrlMainMenu : CtrlScene
 		if (( page > 0 ) && ( getChildByID(110)==null ) )
 		{
 			CtrlButton btn = new CtrlButton(GameManager.cx-276, 45, 60, 50, new Image2D(2, "left", true) );
-			btn.setNotify( new CtrlNotify(this, 110) );
+			btn.setNotify( new CtrlNotify(this, 110), 110 );
 			addChild(btn);
 		}
 		
@@ -443,7 +443,7 @@ public class CtrlMainMenu : CtrlScene
 		if (( page < (nMaxPage-1) ) && ( getChildByID(111)==null ) )
 		{
 			CtrlButton btn = new CtrlButton(GameManager.cx-120, 45, 60, 50, new Image2D(2, "right", true) );
-			btn.setNotify( new CtrlNotify(this, 111) );
+			btn.setNotify( new CtrlNotify(this, 111), 111 );
 			addChild(btn);
 		}
 	}	
@@ -587,11 +587,11 @@ public class CtrlMainMenu : CtrlScene
 					}
 				}
 				
-				// Worked example: with 100 filled rows, (99)/50 = 1, and 99%50 != 0 adds one,
-				// giving 2 pages. With 51 rows the result is also 2 pages.
-				nMaxPage = (idx-1)/nPageSize;
+				// Worked example: with 100 filled rows, 100/50 = 2 pages; 51 rows give 1 and a
+				// remainder, so 2 pages, and 1 row gives 1 page.
+				nMaxPage = idx/nPageSize;
 				
-				if ( (idx-1)%nPageSize != 0 ) nMaxPage++;
+				if ( idx%nPageSize != 0 ) nMaxPage++;
 				
 				
 				this.addExtraBtn();

@@ -173,10 +173,10 @@ public class CtrlMainMenuFB : CtrlMainMenu
 							}
 						}
 						
-						// Rounds the page count up from i-1 entries: with i = 51, (50)/50 = 1 and
-						// no remainder gives 1 page; with i = 52 it gives 2.
-						nMaxPage = (i-1) / nPageSize;
-						if ((i-1) % nPageSize != 0)
+						// Rounds the page count up from i entries: with i = 50, 50/50 = 1 page;
+						// with i = 51 the remainder gives 2.
+						nMaxPage = i / nPageSize;
+						if (i % nPageSize != 0)
 						{
 							nMaxPage++;
 						}

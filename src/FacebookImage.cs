@@ -9,6 +9,7 @@ public class FacebookImage {
 	}
 
 	public TexHolder _tex = new TexHolder();
+	public Image2D img;
 	public bool bComplete;
 
 	public void prepare(string fid) {

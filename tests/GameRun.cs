@@ -68,6 +68,26 @@ sealed class GameRun {
 
 	public string Log { get { return output.ToString(); } }
 
+	/// <summary>From the start of MainGame to the main menu as a player gets there: the daily bonus
+	/// when it comes (pull the bar, then a press), then a tap on the title once logged in.</summary>
+	public string ToMenu() {
+		WaitFor("sprite 1/title");
+		DateTime end = DateTime.Now.AddSeconds(20);
+		string seen;
+		while (!(seen = Do("wait 0.2\nshot")).Contains("sprite 2/option")) {
+			Assert.True(DateTime.Now < end, "never reached the main menu; last:\n" + seen);
+			Do(seen.Contains("sprite 6/bar_1") ? "tap 740 360" : "tap 300 200");
+		}
+		return Do("wait 0.5\nshot");
+	}
+
+	/// <summary>On the ID-input screen: the field, the keyboard, OK; back on the main menu.</summary>
+	public string RegisterId(string id) {
+		WaitFor("text \"Touch ID Input\"");
+		Do("wait 0.1\ntap 600 260\nwait 0.2\ntype " + id + "\nwait 0.2\ntap 600 410");
+		return WaitFor("text \"" + id + "\"");
+	}
+
 	/// <summary>Points the game's session at a port of this machine where nothing listens.</summary>
 	public static void NoServer() {
 		System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);

@@ -5,44 +5,16 @@
 using System;
 using System.IO;
 using System.IO.Compression;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace GameServer {
-	public class WebServer {
+	public class WebServer : Listener {
 		public const string DefaultPicture = "elroro2013";
-		readonly TcpListener listener;
-
-		public WebServer(int port) {
-			listener = new TcpListener(IPAddress.Loopback, port);
+		public WebServer(int port) : base(port) {
 		}
 
-		public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
-
-		public void Start() {
-			listener.Start();
-			Task.Run(Accept);
-		}
-
-		public void Stop() {
-			listener.Stop();
-		}
-
-		async Task Accept() {
-			while (true) {
-				TcpClient client;
-				try {
-					client = await listener.AcceptTcpClientAsync();
-				} catch (Exception) {
-					return;
-				}
-				_ = Task.Run(() => Serve(client));
-			}
-		}
-
-		void Serve(TcpClient client) {
+		protected override void Serve(TcpClient client) {
 			using (client) {
 				try {
 					NetworkStream stream = client.GetStream();

@@ -173,6 +173,18 @@ namespace UnityEngine {
 			return (float)Math.Log(f);
 		}
 
+		public static float Max(float a, float b) {
+			return Math.Max(a, b);
+		}
+
+		public static int Max(int a, int b) {
+			return Math.Max(a, b);
+		}
+
+		public static float Min(float a, float b) {
+			return Math.Min(a, b);
+		}
+
 		public static int FloorToInt(float f) {
 			return (int)Math.Floor(f);
 		}
