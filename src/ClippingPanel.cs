@@ -73,6 +73,7 @@ public class ClippingPanel {
 				else p.font.hide();
 				continue;
 			}
+			if (p.fb != null) p.fb.update();
 			Image2D img = p.img != null ? p.img : p.fb.img;
 			if (img == null) continue;
 			float imgTop = y - (int)p.anchor / 3 * img.getHeight() / 2;

@@ -144,12 +144,12 @@ public class CtrlOption : CtrlScene {
 
 		if (TStoreInAppManager.Instance.FB_IsLogin ()) {
 			CtrlButton btn = new CtrlButton (this.nOptionXpos [2], this.nOptionYpos [2], new Image2D (2, "facebook_logout", true));
-			btn.setNotify (new CtrlNotify (this, 10));
+			btn.setNotify (new CtrlNotify (this, 10), 10);
 			this.addChild (btn);
 
 		} else {
 			CtrlButton btn = new CtrlButton (this.nOptionXpos [2], this.nOptionYpos [2], new Image2D (2, "facebook", true));
-			btn.setNotify (new CtrlNotify (this, 20));
+			btn.setNotify (new CtrlNotify (this, 20), 20);
 			this.addChild (btn);
 		}
 	}
@@ -180,10 +180,9 @@ public class CtrlOption : CtrlScene {
 		int xTarget				= 0;
 		this.SlideTime			+= Time.deltaTime;
 		
-		// The offset runs from -300 toward 0 over 0.2 seconds; once it passes 0 it is clamped and
-		// the slide stops.
+		// The offset runs from -300 toward 0 over 0.2 seconds; once it reaches 0 the slide stops.
 		nAddXpos = BKUtility.getInstance.GetMoveXpos(this.nSlideXpos, xTarget, this.SlideTime, 0.2f);
-		if(nAddXpos > xTarget) {
+		if(nAddXpos >= xTarget) {
 			nAddXpos	= xTarget;
 			bSlideIn	= false;
 			this.SlideTime = 0.0f;

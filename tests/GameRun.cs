@@ -68,6 +68,27 @@ sealed class GameRun {
 
 	public string Log { get { return output.ToString(); } }
 
+	/// <summary>Sets a static property, or calls a static method, of a class of this run's game or
+	/// engine.</summary>
+	public object Invoke(string typeName, string member, params object[] args) {
+		foreach (Assembly a in context.Assemblies) {
+			Type t = a.GetType(typeName);
+			if (t == null) continue;
+			PropertyInfo p = t.GetProperty(member);
+			if (p != null) {
+				p.SetValue(null, args[0]);
+				return null;
+			}
+			return t.GetMethod(member).Invoke(null, args);
+		}
+		throw new ArgumentException(typeName);
+	}
+
+	/// <summary>A message from the device's Java side, as UnitySendMessage sends it.</summary>
+	public void Send(string objectName, string method, string message) {
+		Invoke("com.unity3d.player.UnityPlayer", "UnitySendMessage", objectName, method, message, 0f);
+	}
+
 	/// <summary>From the start of MainGame to the main menu as a player gets there: the daily bonus
 	/// when it comes (pull the bar, then a press), then a tap on the title once logged in.</summary>
 	public string ToMenu() {
@@ -79,6 +100,14 @@ sealed class GameRun {
 			Do(seen.Contains("sprite 6/bar_1") ? "tap 740 360" : "tap 300 200");
 		}
 		return Do("wait 0.5\nshot");
+	}
+
+	/// <summary>A new run from MainGame to the main menu, with the ID registered if one is given.</summary>
+	public static GameRun AtMenu(string id, string data = null) {
+		GameRun game = new GameRun(data, "--scene", "MainGame");
+		game.ToMenu();
+		if (id != null) game.RegisterId(id);
+		return game;
 	}
 
 	/// <summary>On the ID-input screen: the field, the keyboard, OK; back on the main menu.</summary>

@@ -41,9 +41,7 @@ public class MenuTests {
 	public void MainMenuShowsTheAccountAndRanksEveryAccount() {
 		using (Servers servers = new Servers()) {
 			Start().ToMenu();
-			GameRun game = Start();
-			game.ToMenu();
-			game.RegisterId("Bob");
+			GameRun game = GameRun.AtMenu("Bob");
 			string menu = game.WaitFor("sprite elroro2013.jpg at 736,164");
 			Assert.Equal(5, menu.Split('\n').Count(l => l.Contains("sprite 2/heart_full")));
 			Assert.Contains("text \"MAX\"", menu);
@@ -60,9 +58,7 @@ public class MenuTests {
 	public void RankingPagesHoldFiftyRowsEachWithOnePairOfArrows() {
 		using (Servers servers = new Servers()) {
 			for (int i = 0; i < 50; i++) servers.game.Pages.Accounts.Add(new Account { RID = 100 + i, UDID = "u" + i, Name = "P" + i, Dollars = 1000 - i });
-			GameRun game = Start();
-			game.ToMenu();
-			game.RegisterId("Bob");
+			GameRun game = GameRun.AtMenu("Bob");
 			string page1 = game.WaitFor("sprite 2/right");
 			Assert.DoesNotContain("sprite 2/left", page1);
 			game.Do("tap 420 70\nwait 0.3\ntap 300 70\nwait 0.3\ntap 420 70\nwait 0.3");
@@ -76,9 +72,7 @@ public class MenuTests {
 	[Fact]
 	public void LostServerOpensTheConnectionDialogAndRetryReconnects() {
 		using (Servers servers = new Servers()) {
-			GameRun game = Start();
-			game.ToMenu();
-			game.RegisterId("Bob");
+			GameRun game = GameRun.AtMenu("Bob");
 			servers.game.Stop();
 			game.WaitFor("text \"Connection Error.\"");
 			servers.Restart();

@@ -158,9 +158,14 @@ namespace UnityEngine {
 			return found;
 		}
 
-		/// <summary>Calls the method of that name on the behaviour, public or not, if it has one.</summary>
+		/// <summary>Calls the method of that name on the behaviour, public or not, if it has one; a
+		/// method without parameters takes a message sent with one value.</summary>
 		internal static object Send(MonoBehaviour mb, string name, params object[] args) {
 			MethodInfo m = FindMessage(mb.GetType(), name, args.Length);
+			if (m == null && args.Length == 1) {
+				m = FindMessage(mb.GetType(), name, 0);
+				args = new object[0];
+			}
 			object result = null;
 			if (m != null) Guard(() => result = m.Invoke(mb, args));
 			return result;
