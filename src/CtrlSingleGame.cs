@@ -981,10 +981,9 @@ public class CtrlSingleGame : CtrlScene
 							nCenterPlace = nOpponent;
 							m_pFloor.AddCard(nCenterPlace, new Card (m_pPlayer[num].GetPutCard().nCardNum ,m_pPlayer[num].GetPutCard().m_nXpos ,m_pPlayer[num].GetPutCard().m_nYpos  ,m_pPlayer[num].GetPutCard().bBack, num, m_pPlayer[num].GetPutCard().m_nCardPos, 0));
 
+							int nPutHandCard = m_pPlayer[num].GetPutCard().m_nHandCard;
 							m_pPlayer[num].InitPutCard(true);
-							// GetPutCard is read again after InitPutCard, so this relies on
-							// InitPutCard leaving the put card readable.
-							m_pPlayer[num].InitPutFloorHand(m_pPlayer[num].GetPutCard().m_nHandCard);
+							m_pPlayer[num].InitPutFloorHand(nPutHandCard);
 
 							for(int num2=0; num2 < 2; num2++)
 							{

@@ -36,7 +36,7 @@ public class BonusTests {
 		int mul = reels.Distinct().Count() == 1 ? int.Parse(reels[0].Substring(3)) : 1;
 		Assert.Contains(mul, multipliers);
 		game.Do("wait 0.5");
-		Assert.Equal(10 * mul, servers.game.Pages.Accounts.Last().Dollars);
+		game.Until(() => servers.game.Pages.Accounts.Last().Dollars == 10 * mul);
 		game.Do("tap 300 200\nwait 0.3");
 		Assert.DoesNotContain("sprite 6/", game.Shot());
 

@@ -17,7 +17,7 @@ public class DeviceTests {
 			game.Send("AndroidManager", "FB_reward", "");
 			game.Send("AndroidManager", "FB_reward", "");
 			game.Do("wait 0.5");
-			Assert.Equal(12, servers.game.Pages.Accounts[0].Purchased);
+			game.Until(() => servers.game.Pages.Accounts[0].Purchased == 12);
 			Assert.Contains("sprite 12/2", game.Shot());
 			int photos = game.Log.Split("MYPID").Length;
 			game.Send("AndroidManager", "showLoadMyphoto", "");

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
@@ -68,20 +71,58 @@ sealed class GameRun {
 
 	public string Log { get { return output.ToString(); } }
 
+	/// <summary>Runs short waits until the condition holds (the server answers in real time).</summary>
+	public void Until(Func<bool> condition, double seconds = 10) {
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (!condition()) {
+			Assert.True(DateTime.Now < end, "condition never held; last:\n" + Shot());
+			Do("wait 0.1");
+			Thread.Sleep(5);
+		}
+	}
+
 	/// <summary>Sets a static property, or calls a static method, of a class of this run's game or
 	/// engine.</summary>
 	public object Invoke(string typeName, string member, params object[] args) {
+		Type t = Type(typeName);
+		PropertyInfo p = t.GetProperty(member);
+		if (p == null) return t.GetMethod(member).Invoke(null, args);
+		p.SetValue(null, args[0]);
+		return null;
+	}
+
+	/// <summary>A static property or field of a class of this run's game.</summary>
+	public dynamic Get(string typeName, string member) {
+		Type t = Type(typeName);
+		PropertyInfo p = t.GetProperty(member);
+		return p != null ? p.GetValue(null) : t.GetField(member).GetValue(null);
+	}
+
+	public dynamic New(string typeName, params object[] args) {
+		return Activator.CreateInstance(Type(typeName), args);
+	}
+
+	Type Type(string typeName) {
 		foreach (Assembly a in context.Assemblies) {
 			Type t = a.GetType(typeName);
-			if (t == null) continue;
-			PropertyInfo p = t.GetProperty(member);
-			if (p != null) {
-				p.SetValue(null, args[0]);
-				return null;
-			}
-			return t.GetMethod(member).Invoke(null, args);
+			if (t != null) return t;
 		}
 		throw new ArgumentException(typeName);
+	}
+
+	public struct Sprite {
+		public string name;
+		public float x, y, w, h, z;
+	}
+
+	/// <summary>The sprites of a shot, back to front.</summary>
+	public static List<Sprite> Sprites(string shot) {
+		List<Sprite> list = new List<Sprite>();
+		foreach (Match m in Regex.Matches(shot, @"sprite (\S+) at (-?[\d.]+),(-?[\d.]+) ([\d.]+)x([\d.]+) z=(-?[\d.]+)")) {
+			Func<int, float> f = i => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture);
+			list.Add(new Sprite { name = m.Groups[1].Value, x = f(2), y = f(3), w = f(4), h = f(5), z = f(6) });
+		}
+		return list;
 	}
 
 	/// <summary>A message from the device's Java side, as UnitySendMessage sends it.</summary>

@@ -28,7 +28,7 @@ public class MenuTests {
 			Assert.Contains("keyboard open", game.Shot());
 			game.Do("wait 0.2\ntap 510 410");
 			game.RegisterId("Alice");
-			Assert.Equal("Alice", servers.game.Pages.Accounts[0].Name);
+			game.Until(() => servers.game.Pages.Accounts[0].Name == "Alice");
 
 			GameRun again = Start(game.data);
 			again.ToMenu();

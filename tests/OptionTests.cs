@@ -33,7 +33,7 @@ public class OptionTests {
 			Assert.Contains("initialize your game", game.Shot());
 			game.Do("tap 600 410\nwait 0.3");
 			Assert.Contains("sprite 1/title", game.Shot());
-			Assert.Equal("", servers.game.Pages.Accounts[0].Name);
+			game.Until(() => servers.game.Pages.Accounts[0].Name == "");
 			Assert.Contains("text \"Touch ID Input\"", game.ToMenu());
 		}
 	}
@@ -49,8 +49,8 @@ public class OptionTests {
 			Assert.Contains("sprite 1/title", game.Shot());
 			game.ToMenu();
 			game.WaitFor("text \"Cyd\"");
-			Assert.Equal("Cyd", servers.game.Pages.Accounts[0].Name);
-			Assert.Equal(15, servers.game.Pages.Accounts[0].Purchased);
+			game.Until(() => servers.game.Pages.Accounts[0].Name == "Cyd");
+			game.Until(() => servers.game.Pages.Accounts[0].Purchased == 15);
 		}
 	}
 

@@ -27,7 +27,7 @@ public class ShopTests {
 			game.Do("tap 830 540\nwait 0.3\ntap 456 270\nwait 0.3\ntap 600 410\nwait 0.1");
 			game.Send("AndroidManager", "dighehsqjfdjTek", "1");
 			game.Do("wait 0.5");
-			Assert.Equal(50, servers.game.Pages.Accounts[0].Purchased);
+			game.Until(() => servers.game.Pages.Accounts[0].Purchased == 50);
 			Assert.Contains("sprite 12/5", game.Shot());
 
 			game.Do("wait 1\ntap 830 540\nwait 0.3\ntap 760 155\nwait 0.3");
