@@ -882,10 +882,12 @@ public class CtrlNetworkGame : CtrlScene {
 					nArrayFind[i] = 0;
 			}
 
-			// If every pair down to index 0 still matches, the indices stay clamped at 0 and
-			// IsCloseOpenCorrectCard keeps returning the same result, so this loop never ends.
 			while(IsCloseOpenCorrectCard( ((int)m_pPlayer[ 0 ].m_pCloseCard[nArrayFind[0] ].idx), ((int)m_pPlayer[ 1 ].m_pCloseCard[ nArrayFind[1] ].idx)))
 			{
+				if(nArrayFind[0] == 0 && nArrayFind[1] == 0)
+				{
+					break;
+				}
 				for(int i = 0 ; i < 2 ; i++)
 				{
 

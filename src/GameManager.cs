@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the scene script: turns the engine's messages into the game's callbacks, and the first
-/// touch into presses, drags and releases in design pixels of the ASW x ASH screen.
+/// touch into presses, drags and releases in design pixels of the ASW x ASH screen. Each frame
+/// starts with a clear canvas (Graphics2D).
 /// </summary>
 public class GameManager : MonoBehaviour {
 	public static int ASW = 1024;
@@ -35,6 +36,7 @@ public class GameManager : MonoBehaviour {
 		if (Input.GetMouseButtonUp(0)) onReleased(px, py);
 		nLastX = px;
 		nLastY = py;
+		Graphics2D.clear();
 		onDraw();
 	}
 

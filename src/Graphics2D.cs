@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Immediate drawing calls over the retained sprites: one canvas plane that fillRect colours
-/// (ARGB; a clear colour hides it), and a shared cache of images drawn by name.
+/// Immediate drawing calls over the retained sprites: one canvas plane that fillRect colours for
+/// the frame (ARGB; a clear colour hides it), and a shared cache of images drawn by name.
 /// </summary>
 public class Graphics2D {
 	private static float fZ;

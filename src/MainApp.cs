@@ -386,8 +386,8 @@ public class MainApp : MainBase
 									Debug.Log("First Match def.QWINDOW closepopup()");
 									nScene = 9990;
 								} else {
-									Debug.Log("First Match 99900");
-									nScene = 99900;
+									Debug.Log("First Match 7777");
+									nScene = 7777;
 								}
 							} else if (PacketSyncInfo.getInstance.IsAiMode()) {
 								CtrlNetworkGame.nRoomBetting = 0;
@@ -1960,6 +1960,7 @@ public class MainApp : MainBase
 			case 999 :
 				nScene = 1;
 				break;
+			case 1000 :
 			case 6000 : 
 				nScene = 1;
 				if (CtrlNetworkGame.p1 != null) {

@@ -287,7 +287,7 @@ public class SceneMainGame : GameManager {
 			PhotoProcess();
 		}
 		
-		if (MainApp.getInstance.IsNetworkGame())
+		if (MainApp.getInstance.IsNetworkGame() || CtrlNetworkGame.m_bGameStart)
 		{
 			// OTHERID 
 			if(www != null)

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using GameServer;
@@ -24,6 +25,22 @@ sealed class Servers : IDisposable {
 		game = new Server(port);
 		game.Pages.Accounts.AddRange(old.Pages.Accounts);
 		game.Start();
+	}
+
+	/// <summary>A data folder whose device already has this account on the server.</summary>
+	public string Device(Account a) {
+		string data = GameRun.NewFolder();
+		File.WriteAllText(Path.Combine(data, "device-id"), a.UDID);
+		game.Pages.Accounts.Add(a);
+		return data;
+	}
+
+	/// <summary>A player at the main menu, once its picture has come, with stage 2 open and 100
+	/// dollars.</summary>
+	public GameRun Player(int rid, string name) {
+		GameRun game = GameRun.AtMenu(null, Device(new Account { RID = rid, UDID = name, Name = name, AC = 2, Dollars = 100 }));
+		game.WaitFor("sprite elroro2013.jpg at 736,164");
+		return game;
 	}
 
 	public void Dispose() {
