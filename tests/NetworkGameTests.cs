@@ -46,7 +46,9 @@ public class NetworkGameTests {
 			Assert.Equal(row(sa, 450), row(sb, 20));
 			Assert.Equal(row(sa, 20), row(sb, 450));
 
-			Table.Step(13, a, b);
+			Table.Step(9, a, b);
+			Assert.Equal(Table.Tops(sa), Table.Tops(a.Shot()));
+			for (int i = 0; i < 20 && Table.Tops(sa).SequenceEqual(Table.Tops(a.Shot())); i++) Table.Step(1, a, b);
 			Agree(a, b);
 			Assert.NotEqual(Table.Tops(sa), Table.Tops(a.Shot()));
 

@@ -112,7 +112,9 @@ public class SingleGameTests {
 	public void TutorialHintsPointAtPlayableCardsAndTheDeck() {
 		using (Servers servers = new Servers()) {
 			GameRun game = GameRun.AtMenu("Eli");
-			game.Do("tap 50 530\nwait 0.5\ntap 100 260");
+			game.Do("tap 50 530\nwait 0.5");
+			game.Invoke("UnityEngine.Random", "seed", 5);
+			game.Do("tap 100 260");
 			string shot = Table.Dealt(game);
 			int[] tops = Table.Tops(shot);
 			List<float> hinted = GameRun.Sprites(shot).Where(s => s.name == "3/touch" && s.y < 400).Select(s => s.x + 2).ToList();

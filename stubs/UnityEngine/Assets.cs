@@ -3,7 +3,6 @@
 // setting (http_proxy) when one is set.
 using System;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
@@ -13,11 +12,6 @@ namespace UnityEngine {
 	}
 
 	public sealed class Texture2D : Texture {
-		public Texture2D(int width, int height) {
-			this.width = width;
-			this.height = height;
-		}
-
 		internal Texture2D(byte[] data, string name) {
 			this.name = name;
 			if (data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G') {
@@ -84,8 +78,6 @@ namespace UnityEngine {
 
 		public bool isDone { get { return done; } }
 		public string error { get { return done ? failure : null; } }
-		public byte[] bytes { get { return data; } }
-		public string text { get { return Encoding.UTF8.GetString(data); } }
 		public Texture2D texture { get { return new Texture2D(data, url.Substring(url.LastIndexOf('/') + 1)); } }
 	}
 }

@@ -167,7 +167,7 @@ namespace UnityEngine {
 	}
 
 	/// <summary>A particle effect: nothing is drawn; it plays from Play() for its start delay and
-	/// duration, or until Stop() when it loops.</summary>
+	/// duration, or for good when it loops.</summary>
 	public sealed class ParticleSystem : Component {
 		float startedAt = -1;
 		public float startDelay;
@@ -180,10 +180,6 @@ namespace UnityEngine {
 
 		public void Play() {
 			startedAt = Engine.time;
-		}
-
-		public void Stop() {
-			startedAt = -1;
 		}
 	}
 

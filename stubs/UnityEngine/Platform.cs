@@ -220,10 +220,6 @@ namespace UnityEngine {
 			return keys.Contains(key);
 		}
 
-		public static bool GetKeyDown(KeyCode key) {
-			return keys.Contains(key);
-		}
-
 		public static bool GetKeyDown(string name) {
 			foreach (KeyCode k in keys) {
 				if (string.Equals(k.ToString(), name, StringComparison.OrdinalIgnoreCase)) return true;
