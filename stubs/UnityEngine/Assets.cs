@@ -3,6 +3,7 @@
 // setting (http_proxy) when one is set.
 using System;
 using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
@@ -78,6 +79,8 @@ namespace UnityEngine {
 
 		public bool isDone { get { return done; } }
 		public string error { get { return done ? failure : null; } }
+		public byte[] bytes { get { return data; } }
+		public string text { get { return Encoding.UTF8.GetString(data); } }
 		public Texture2D texture { get { return new Texture2D(data, url.Substring(url.LastIndexOf('/') + 1)); } }
 	}
 }
