@@ -125,7 +125,7 @@ namespace UnityEngine {
 				GameObject prefab;
 				if (!loadedPrefabs.TryGetValue(path, out prefab)) {
 					prefab = new GameObject(path, false);
-					foreach (Type t in components) prefab.components.Add(NewComponent(t, prefab));
+					foreach (Type t in components) prefab.AddComponent(t);
 					loadedPrefabs[path] = prefab;
 				}
 				return prefab;
@@ -139,12 +139,6 @@ namespace UnityEngine {
 		public static Object Load(string path, Type systemTypeInstance) {
 			Object o = Load(path);
 			return systemTypeInstance.IsInstanceOfType(o) ? o : null;
-		}
-
-		static Component NewComponent(Type t, GameObject owner) {
-			Component c = (Component)Activator.CreateInstance(t, true);
-			c.gameObject = owner;
-			return c;
 		}
 	}
 
