@@ -547,6 +547,11 @@ public class CtrlMainMenu : CtrlScene
 
 			drawRankTime();
 			
+			if (fontReceiving != null)
+			{
+				fontReceiving.hide();
+			}
+			
 			if (rankPanel != null && rankPanel.isScroll())
 			{
 				ci.draw( 2, "scroll_back", 		(float)(GameManager.cx + 96),	110.0f,exPlane.Anchor.TOP_CENTER,true );

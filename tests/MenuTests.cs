@@ -49,6 +49,7 @@ public class MenuTests {
 			Assert.Contains("sprite 12/0", menu);
 			Assert.Contains("sprite 2/ranking_bar_mine", menu);
 			Assert.Equal(2, menu.Split('\n').Count(l => l.Contains("sprite 2/ranking_bar_other")));
+			Assert.DoesNotContain("Receiving rank data", menu);
 			game.Do("tap 600 70\nwait 0.3");
 			Assert.Contains("Chips will be reset every monday", game.Shot());
 		}
