@@ -10,20 +10,22 @@ sealed class Servers : IDisposable {
 	public Server game = new Server(0);
 	public readonly WebServer web = new WebServer(0);
 
+	readonly string accounts = Path.Combine(GameRun.NewFolder(), "accounts.json");
+
 	public Servers() {
+		game.Pages.Load(accounts);
 		game.Start();
 		web.Start();
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + web.Port);
 		Environment.SetEnvironmentVariable("GAMESERVER_ADDRESS", "127.0.0.1:" + game.Port);
 	}
 
-	/// <summary>Stops the session server and starts a new one on the same port.</summary>
+	/// <summary>Stops the session server and starts a new one on the same port and accounts file.</summary>
 	public void Restart() {
 		int port = game.Port;
-		Server old = game;
-		old.Stop();
+		game.Stop();
 		game = new Server(port);
-		game.Pages.Accounts.AddRange(old.Pages.Accounts);
+		game.Pages.Load(accounts);
 		game.Start();
 	}
 

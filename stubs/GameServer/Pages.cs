@@ -1,10 +1,12 @@
 // Stand-in for the game's server, its pages (ACC_LogIn, Rank_Result, INFO_Update, GAME_Report): it
-// keeps the accounts, keyed by the device id the game sends, and the games it starts, in memory
-// while it runs, and answers each page from them in the game's text format ("#N args" lines, each
-// followed by its text lines).
+// keeps the accounts, keyed by the device id the game sends, in a file (loaded when it starts,
+// written after each page), and the games it starts in memory while it runs, and answers each page
+// from them in the game's text format ("#N args" lines, each followed by its text lines).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
+using System.Text.Json;
 
 namespace GameServer {
 	public class Account {
@@ -44,6 +46,14 @@ namespace GameServer {
 		public double StarSeconds = 300;
 		public readonly List<Account> Accounts = new List<Account>();
 		readonly Dictionary<int, Game> games = new Dictionary<int, Game>();
+		static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
+		string accountsFile;
+
+		/// <summary>Keeps the accounts in this file from now on, and takes those it already holds.</summary>
+		public void Load(string file) {
+			accountsFile = file;
+			if (File.Exists(file)) Accounts.AddRange(JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(file), json));
+		}
 
 		class Text {
 			readonly StringBuilder sb = new StringBuilder();
@@ -79,13 +89,15 @@ namespace GameServer {
 				int eq = pair.IndexOf('=');
 				if (eq > 0) args[pair.Substring(0, eq)] = pair.Substring(eq + 1);
 			}
+			string answer = new Text().Scene(1, 117).ToString();
 			switch (page) {
-				case "ACC_LogIn.asp": return LogIn(session, args);
-				case "Rank_Result.asp": return Rank(session.Account, args);
-				case "INFO_Update.asp": if (session.Account != null) return Update(session.Account, args); break;
-				case "GAME_Report.asp": if (session.Account != null) return Report(session.Account, args); break;
+				case "ACC_LogIn.asp": answer = LogIn(session, args); break;
+				case "Rank_Result.asp": answer = Rank(session.Account, args); break;
+				case "INFO_Update.asp": if (session.Account != null) answer = Update(session.Account, args); break;
+				case "GAME_Report.asp": if (session.Account != null) answer = Report(session.Account, args); break;
 			}
-			return new Text().Scene(1, 117).ToString();
+			if (accountsFile != null) File.WriteAllText(accountsFile, JsonSerializer.Serialize(Accounts, json));
+			return answer;
 		}
 
 		static int Int(Dictionary<string, string> args, string name) {
