@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using GameServer;
 using Xunit;
 
@@ -75,11 +76,12 @@ public class MenuTests {
 		using (Servers servers = new Servers()) {
 			GameRun game = GameRun.AtMenu("Bob");
 			servers.game.Stop();
-			game.WaitFor("text \"Connection Error.\"");
+			game.WaitFor("text \"Connection Error.\"", 30);
 			servers.Restart();
+			int logins = Regex.Matches(game.Log, "NSceneKey ASP.LogIn").Count;
 			game.Do("wait 0.1\ntap 600 410");
-			game.WaitFor("sprite 2/ranking_bar_mine");
-			Assert.DoesNotContain("Connection Error.", game.Shot());
+			game.Until(() => Regex.Matches(game.Log, "NSceneKey ASP.LogIn").Count > logins, 30);
+			Assert.DoesNotContain("Connection Error.", game.WaitFor("sprite 2/ranking_bar_mine", 30));
 			Assert.Single(servers.game.Pages.Accounts);
 			Assert.Equal("Bob", servers.game.Pages.Accounts[0].Name);
 		}

@@ -11,18 +11,19 @@ sealed class Servers : IDisposable {
 	public readonly WebServer web = new WebServer(0);
 
 	readonly string accounts = Path.Combine(GameRun.NewFolder(), "accounts.json");
+	readonly int port;
 
 	public Servers() {
 		game.Pages.Load(accounts);
 		game.Start();
+		port = game.Port;
 		web.Start();
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + web.Port);
-		Environment.SetEnvironmentVariable("GAMESERVER_ADDRESS", "127.0.0.1:" + game.Port);
+		Environment.SetEnvironmentVariable("GAMESERVER_ADDRESS", "127.0.0.1:" + port);
 	}
 
 	/// <summary>Stops the session server and starts a new one on the same port and accounts file.</summary>
 	public void Restart() {
-		int port = game.Port;
 		game.Stop();
 		game = new Server(port);
 		game.Pages.Load(accounts);

@@ -128,14 +128,14 @@ public class SingleGameTests {
 	[Fact]
 	public void HeartsComeBackWhenTheirTimerRunsOut() {
 		using (Servers servers = new Servers()) {
-			servers.game.Pages.StarSeconds = 1;
+			servers.game.Pages.StarSeconds = 10;
 			GameRun game = GameRun.AtMenu(null, servers.Device(new Account { RID = 1, UDID = "fay", Name = "Fay", AC = 2 }));
 			Stage(game, 2);
-			game.Do("tap 950 40\nwait 0.4\ntap 512 395\nwait 1");
-			string menu = game.Shot();
+			game.Do("tap 950 40\nwait 0.4\ntap 512 395");
+			string menu = game.WaitFor("sprite 2/heart_empty");
 			Assert.Equal(4, GameRun.Sprites(menu).Count(s => s.name == "2/heart_full"));
 			Assert.DoesNotContain("text \"MAX\"", menu);
-			game.WaitFor("text \"MAX\"");
+			game.WaitFor("text \"MAX\"", 40);
 			Assert.Equal(5, GameRun.Sprites(game.Shot()).Count(s => s.name == "2/heart_full"));
 		}
 	}
