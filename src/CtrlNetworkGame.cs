@@ -2306,8 +2306,8 @@ for (int i = 0 ; i < 2 ; i++) {
 	
 	/// <summary>
 	/// Takes at most one message per frame. While a move animation holds the lock or the floor
-	/// restart plays, only READY, RE_READY, RE_GAME_REQUST and QUIT go through. During the floor
-	/// restart a HAND_CARD_TOUCH at the head is dropped; any other type waits at the head.
+	/// restart plays, only READY, RE_READY, RE_GAME_REQUST and QUIT go through; any other type
+	/// waits at the head.
 	/// </summary>
 	private void NetCheck()
 	{
@@ -2332,16 +2332,6 @@ for (int i = 0 ; i < 2 ; i++) {
 			else if (((csNetwork.typeNotify) MainApp.getInstance.netMsgs.Peek()).nNotifyType == (int)MSG_TYPE.QUIT)
 			{
 				   OnNetMessage((csNetwork.typeNotify) MainApp.getInstance.netMsgs.Dequeue());
-			}           
-			else if (bFloorNotStartAni == true)
-			{
-			   if(((csNetwork.typeNotify) MainApp.getInstance.netMsgs.Peek()).nNotifyType == (int)MSG_TYPE.HAND_CARD_TOUCH)
-                 {
-					   // A touch that arrives during the floor restart is dropped on both sides,
-					   // which keeps the states equal.
-					   Debug.Log("bFloorNotStartAni = "+bFloorNotStartAni + " HAND_CARD_TOUCH IGNORE!!");
-					MainApp.getInstance.netMsgs.Dequeue();
-                 }
 			}           
 		}
 	}

@@ -1048,7 +1048,7 @@ public class MainApp : MainBase
 				if(ctrlNetworkGame.m_bResultPopup && netMsgs.Count > 0)
 				{
 					if(((csNetwork.typeNotify)netMsgs.Peek()).nNotifyType == (int)MainApp.MSG_TYPE.DECK_CARD || ((csNetwork.typeNotify)netMsgs.Peek()).nNotifyType == (int)MainApp.MSG_TYPE.HAND_CARD_TOUCH ||
-						((csNetwork.typeNotify)netMsgs.Peek()).nNotifyType == (int)MainApp.MSG_TYPE.FLOOR_ADD_CARD)
+						((csNetwork.typeNotify)netMsgs.Peek()).nNotifyType == (int)MainApp.MSG_TYPE.FLOOR_ADD_CARD || ((csNetwork.typeNotify)netMsgs.Peek()).nNotifyType == (int)MainApp.MSG_TYPE.RESULT_POPUP)
 						netMsgs.Dequeue();
 					else if(((csNetwork.typeNotify)netMsgs.Peek()).nNotifyType == (int)MainApp.MSG_TYPE.RE_GAME_REQUST && ctrlNetworkGame != null)
 					{
@@ -1953,6 +1953,7 @@ public class MainApp : MainBase
 							 ctrlNetworkGame.clearEffectAll();
 							 ctrlNetworkGame.m_bGameInDisconnect = true;
 							 ctrlNetworkGame.m_bMyWin = true;
+							 PacketSyncInfo.getInstance.SetWinID(my.RID);
 					}
 					callState(def.GAMESTATE_INRESULT, false); 
 					break;
@@ -2056,6 +2057,7 @@ public class MainApp : MainBase
 	private void RoomLeave() {
 		ctrlNetworkGame.QuitGame();
 		if ( PacketSyncInfo.getInstance.IsAiMode()) ctrlNetworkGame.kikoGameResult2(System.Convert.ToInt32(StageInfo.getInstance.getOtherPID()));
+		else if (ctrlNetworkGame.m_bResultPopup) ctrlNetworkGame.kikoGameResult(PacketSyncInfo.getInstance.getWinID());
 		else ctrlNetworkGame.kikoGameResult2(my.RID);
 		
 		returnState();
@@ -2498,6 +2500,7 @@ public class MainApp : MainBase
 						if (ctrlNetworkGame != null) {
 							ctrlNetworkGame.m_bGameInDisconnect = true;
 							ctrlNetworkGame.m_bMyWin = true;
+							PacketSyncInfo.getInstance.SetWinID(my.RID);
 							ctrlNetworkGame.clearEffectAll();
 						} 
 						callState(def.GAMESTATE_INRESULT, false);		
@@ -2638,6 +2641,7 @@ public class MainApp : MainBase
 						if (ctrlNetworkGame != null) {
 							ctrlNetworkGame.m_bGameInDisconnect = true;
 							ctrlNetworkGame.m_bMyWin = true;
+							PacketSyncInfo.getInstance.SetWinID(my.RID);
 							ctrlNetworkGame.clearEffectAll();
 						} 
 						callState(def.GAMESTATE_INRESULT, false);		

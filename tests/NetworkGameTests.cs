@@ -10,6 +10,10 @@ public class NetworkGameTests {
 		Assert.Equal(Table.Tops(a.Shot()), Table.Tops(b.Shot()));
 	}
 
+	static Account Record(Servers servers, string name) {
+		return servers.game.Pages.Accounts.Find(x => x.Name == name);
+	}
+
 	[Fact]
 	public void PlayersWithTheSameStakeAreMatchedAndSeeEachOther() {
 		using (Servers servers = new Servers()) {
@@ -60,6 +64,30 @@ public class NetworkGameTests {
 	}
 
 	[Fact]
+	public void AMoveWhileTheOtherScreenStillRestartsThePilesIsAppliedOnBoth() {
+		using (Servers servers = new Servers()) {
+			GameRun a = servers.Player(1, "Amy"), b = servers.Player(2, "Ben");
+			Table.Match(0, a, b);
+			DateTime end = DateTime.Now.AddSeconds(60);
+			while (!a.Shot().Contains("effect ready_start2") || !b.Shot().Contains("effect ready_start2")) {
+				Assert.True(DateTime.Now < end);
+				if (Table.Calm(a, b)) {
+					Table.Move(a);
+					Table.Move(b);
+				}
+				Table.Step(0.1, a, b);
+			}
+			while (a.Shot().Contains("effect ready_start2")) Table.Step(0.04, a);
+			Table.Move(a);
+			Table.Step(0.1, a);
+			Assert.Contains("effect ready_start2", b.Shot());
+			Agree(a, b);
+			Table.Play(0.3, a, b);
+			Assert.True(a.Shot().Contains("sprite 4/win") != b.Shot().Contains("sprite 4/win"));
+		}
+	}
+
+	[Fact]
 	public void TheResultMovesTheStakeAndIsRecorded() {
 		using (Servers servers = new Servers()) {
 			GameRun a = servers.Player(1, "Amy"), b = servers.Player(2, "Ben");
@@ -89,8 +117,18 @@ public class NetworkGameTests {
 		using (Servers servers = new Servers()) {
 			GameRun a = servers.Player(1, "Amy"), b = servers.Player(2, "Ben");
 			Table.Match(0, a, b);
-			Table.Play(0.3, a, b);
-			Table.Step(1, a, b);
+			DateTime end = DateTime.Now.AddSeconds(90);
+			while (!a.Shot().Contains("sprite 3/push") || !b.Shot().Contains("sprite 3/push")) {
+				Assert.True(DateTime.Now < end);
+				bool calm = Table.Calm(a, b);
+				foreach (GameRun p in new[] { a, b }) if (calm && !p.Shot().Contains("sprite 3/push")) Table.Move(p);
+				Table.Step(0.3, a, b);
+			}
+			a.Do("tap 150 480");
+			b.Do("tap 150 480");
+			for (int i = 0; i < 50 && !(a.Shot().Contains("sprite 4/result") && b.Shot().Contains("sprite 4/result")); i++) Table.Step(0.1, a, b);
+			Table.Step(0.5, a, b);
+			GameRun first = a.Shot().Contains("sprite 4/win") ? a : b;
 			a.Do("tap 612 410");
 			Table.Step(0.5, a, b);
 			Assert.Contains("requested a rematch", b.Shot());
@@ -100,15 +138,20 @@ public class NetworkGameTests {
 
 			Table.Play(0.3, a, b);
 			Table.Step(1, a, b);
-			b.Do("tap 612 410");
+			GameRun winner = a.Shot().Contains("sprite 4/win") ? a : b, loser = winner == a ? b : a;
+			loser.Do("tap 612 410");
 			Table.Step(0.5, a, b);
-			a.Do("tap 430 410");
-			for (int i = 0; i < 20 && !b.Shot().Contains("sprite 2/network_play"); i++) {
+			winner.Do("tap 430 410");
+			for (int i = 0; i < 20 && !loser.Shot().Contains("sprite 2/network_play"); i++) {
 				Table.Step(0.5, a, b);
-				if (b.Shot().Contains("Opponent was out of the room.")) b.Do("tap 510 410");
+				if (loser.Shot().Contains("Opponent was out of the room.")) loser.Do("tap 510 410");
 			}
 			Assert.Contains("sprite 2/network_play", a.Shot());
 			Assert.Contains("sprite 2/network_play", b.Shot());
+			Account amy = Record(servers, "Amy"), ben = Record(servers, "Ben");
+			a.Until(() => amy.Win + amy.Lose == 2 && ben.Win + ben.Lose == 2);
+			int amyWins = (first == a ? 1 : 0) + (winner == a ? 1 : 0);
+			Assert.Equal(new[] { amyWins, 2 - amyWins, 2 - amyWins, amyWins }, new[] { amy.Win, amy.Lose, ben.Win, ben.Lose });
 		}
 	}
 
@@ -147,14 +190,17 @@ public class NetworkGameTests {
 			Table.Step(1, d);
 			Assert.Contains("sprite 4/win", d.Shot());
 
-			a.Do("tap 362 410");
-			b.Do("tap 362 410");
+			b.Do("tap 487 410");
 			Table.Step(1, a, b);
-			Table.Match(0, a, b);
+			Table.Match(0, b, a);
 			Table.Step(0.5, a, b);
 			a.Get("MainApp", "net").Disconnect();
 			Table.Step(1, b);
 			Assert.Contains("sprite 4/win", b.Shot());
+			b.Do("tap 487 410");
+			Account amy = Record(servers, "Amy"), ben = Record(servers, "Ben");
+			b.Until(() => ben.Win + ben.Lose == 2);
+			Assert.Equal(new[] { 0, 2, 2, 0 }, new[] { amy.Win, amy.Lose, ben.Win, ben.Lose });
 		}
 	}
 

@@ -65,16 +65,19 @@ static class Table {
 		return shot;
 	}
 
-	/// <summary>Plays until the result shows on every player's screen. Players of one table move
-	/// only while their screens agree on the piles and no pile is being cleared, as people
-	/// watching the same table would.</summary>
+	/// <summary>Whether players of one table may move: their screens agree on the piles and no
+	/// pile is being cleared, as people watching the same table would see it.</summary>
+	public static bool Calm(params GameRun[] players) {
+		string[] shots = players.Select(p => p.Shot()).ToArray();
+		return shots.All(s => !s.Contains("effect no_card") && !s.Contains("effect ready_start2") && Tops(s).SequenceEqual(Tops(shots[0])));
+	}
+
+	/// <summary>Plays until the result shows on every player's screen, moving only while calm.</summary>
 	public static void Play(double pause, params GameRun[] players) {
 		DateTime end = DateTime.Now.AddSeconds(90);
 		while (players.Any(p => !p.Shot().Contains("sprite 4/result"))) {
 			Assert.True(DateTime.Now < end, players[0].Shot());
-			string[] shots = players.Select(p => p.Shot()).ToArray();
-			bool calm = shots.All(s => !s.Contains("effect no_card") && !s.Contains("effect ready_start2") && Tops(s).SequenceEqual(Tops(shots[0])));
-			if (calm) foreach (GameRun p in players) Move(p);
+			if (Calm(players)) foreach (GameRun p in players) Move(p);
 			Step(pause, players);
 		}
 	}
