@@ -68,15 +68,7 @@ public class NetworkGameTests {
 		using (Servers servers = new Servers()) {
 			GameRun a = servers.Player(1, "Amy"), b = servers.Player(2, "Ben");
 			Table.Match(0, a, b);
-			DateTime end = DateTime.Now.AddSeconds(60);
-			while (!a.Shot().Contains("effect ready_start2") || !b.Shot().Contains("effect ready_start2")) {
-				Assert.True(DateTime.Now < end);
-				if (Table.Calm(a, b)) {
-					Table.Move(a);
-					Table.Move(b);
-				}
-				Table.Step(0.1, a, b);
-			}
+			Table.PlayUntil("effect ready_start2", 0.1, a, b);
 			while (a.Shot().Contains("effect ready_start2")) Table.Step(0.04, a);
 			Table.Move(a);
 			Table.Step(0.1, a);
@@ -117,13 +109,7 @@ public class NetworkGameTests {
 		using (Servers servers = new Servers()) {
 			GameRun a = servers.Player(1, "Amy"), b = servers.Player(2, "Ben");
 			Table.Match(0, a, b);
-			DateTime end = DateTime.Now.AddSeconds(90);
-			while (!a.Shot().Contains("sprite 3/push") || !b.Shot().Contains("sprite 3/push")) {
-				Assert.True(DateTime.Now < end);
-				bool calm = Table.Calm(a, b);
-				foreach (GameRun p in new[] { a, b }) if (calm && !p.Shot().Contains("sprite 3/push")) Table.Move(p);
-				Table.Step(0.3, a, b);
-			}
+			Table.PlayUntil("sprite 3/push", 0.3, a, b);
 			a.Do("tap 150 480");
 			b.Do("tap 150 480");
 			for (int i = 0; i < 50 && !(a.Shot().Contains("sprite 4/result") && b.Shot().Contains("sprite 4/result")); i++) Table.Step(0.1, a, b);

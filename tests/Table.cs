@@ -67,19 +67,25 @@ static class Table {
 
 	/// <summary>Whether players of one table may move: their screens agree on the piles and no
 	/// pile is being cleared, as people watching the same table would see it.</summary>
-	public static bool Calm(params GameRun[] players) {
+	static bool Calm(params GameRun[] players) {
 		string[] shots = players.Select(p => p.Shot()).ToArray();
 		return shots.All(s => !s.Contains("effect no_card") && !s.Contains("effect ready_start2") && Tops(s).SequenceEqual(Tops(shots[0])));
 	}
 
-	/// <summary>Plays until the result shows on every player's screen, moving only while calm.</summary>
-	public static void Play(double pause, params GameRun[] players) {
+	/// <summary>Plays until every player's screen shows the text; while calm, each player whose
+	/// screen does not show it yet moves.</summary>
+	public static void PlayUntil(string text, double pause, params GameRun[] players) {
 		DateTime end = DateTime.Now.AddSeconds(90);
-		while (players.Any(p => !p.Shot().Contains("sprite 4/result"))) {
+		while (players.Any(p => !p.Shot().Contains(text))) {
 			Assert.True(DateTime.Now < end, players[0].Shot());
-			if (Calm(players)) foreach (GameRun p in players) Move(p);
+			if (Calm(players)) foreach (GameRun p in players) if (!p.Shot().Contains(text)) Move(p);
 			Step(pause, players);
 		}
+	}
+
+	/// <summary>Plays until the result shows on every player's screen.</summary>
+	public static void Play(double pause, params GameRun[] players) {
+		PlayUntil("sprite 4/result", pause, players);
 	}
 
 	/// <summary>Both search with the stake chosen by so many taps on the selector, until both
