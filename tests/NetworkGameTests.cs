@@ -173,16 +173,14 @@ public class NetworkGameTests {
 			Table.Match(0, c, d);
 			c.Do("pause");
 			Assert.True(c.quit);
-			Table.Step(1, d);
-			Assert.Contains("sprite 4/win", d.Shot());
+			d.WaitFor("sprite 4/win");
 
 			b.Do("tap 487 410");
 			Table.Step(1, a, b);
 			Table.Match(0, b, a);
 			Table.Step(0.5, a, b);
 			a.Get("MainApp", "net").Disconnect();
-			Table.Step(1, b);
-			Assert.Contains("sprite 4/win", b.Shot());
+			b.WaitFor("sprite 4/win");
 			b.Do("tap 487 410");
 			Account amy = Record(servers, "Amy"), ben = Record(servers, "Ben");
 			b.Until(() => ben.Win + ben.Lose == 2);
