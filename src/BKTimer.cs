@@ -26,6 +26,7 @@ public class BKTimer {
     }
     interval = i;
 	lastCheckFrame = 0;
+	halt = false;
   }
 
 	//타이머 동작 일시정지
@@ -55,7 +56,7 @@ public class BKTimer {
 	public int GetTime (){
 	
 		if (halt)
-			return (int)(getTick () - (initTime + (getTick() - haltTime)));
+			return haltTime;
 		else
 			return (int)(getTick () - initTime);
 

@@ -130,10 +130,6 @@ public class Ctrl
 		return y + nAddYpos;
 	}
 	
-    /// <summary>
-    /// Children are matched by CTRL_ID, so only the first child with a given ID is released and
-    /// removed.
-    /// </summary>
     public void removeChild(Ctrl ctrl)
     {
 		if (ctrl == null)
@@ -141,7 +137,7 @@ public class Ctrl
 		
 		for (int i = 0; i < child.Count; i++)
 		{
-			if (ctrl.CTRL_ID == child[i].CTRL_ID)
+			if (ctrl == child[i])
 			{
 				ctrl.release();
 	        	child.RemoveAt(i);

@@ -258,7 +258,7 @@ public class CtrlGameInMenu : CtrlScene
     public override void onPaint()
     {
         Graphics2D.setColor(0x80000000);
-        Graphics2D.fillRect(4, 0, GameManager.ASW, GameManager.ASH);
+        Graphics2D.fillRect(0, 0, GameManager.ASW, GameManager.ASH);
 
         base.onPaint();
 

@@ -384,8 +384,7 @@ public class CtrlResult : CtrlScene {
 	
 	public override void onPaint () {
 		Graphics2D.setColor(0x80000000);
-		// The dim overlay starts at x 4, not 0.
-		Graphics2D.fillRect(4, 0, GameManager.ASW, GameManager.ASH);
+		Graphics2D.fillRect(0, 0, GameManager.ASW, GameManager.ASH);
 
 		// Each effect is made on the first frame its flag is set and freed once it stops playing,
 		// which also clears its flag so it never plays again.

@@ -76,6 +76,9 @@ public class MSFont : CustomObject
 		case exPlane.Anchor.BOTTOM_LEFT:
 			anc = SysFontText.PivotAlignment.BOTTOMLEFT;
 			break;
+		case exPlane.Anchor.BotCenter:
+			anc = SysFontText.PivotAlignment.BOTTOM;
+			break;
 		case exPlane.Anchor.BOTTOM_RIGHT:
 			anc = SysFontText.PivotAlignment.BOTTOMRIGHT;
 			break;
@@ -141,7 +144,7 @@ public class MSFont : CustomObject
         {
             return;
         }
-        if (obj.transform.localScale.x == scale.x && obj.transform.localScale.y == scale.y)
+        if (f.FontSize == (int)(nFontSize * scale.x))
         {
             return;
         }

@@ -639,8 +639,8 @@ public class MainApp : MainBase
 	private int GetMyRank(int nMyRank) {
 		int nAreaMyRank = nMyRank;
 		Debug.Log("GetMyRank() nMyrank = " + nMyRank + "nMaxRank = " + CtrlMainMenu.nMaxRank);
-		for (int i = nMyRank; i < CtrlMainMenu.nMaxRank; i++) {
-			CtrlMainMenu.rankList[i].strUserName.Trim();
+		for (int i = nMyRank; i < CtrlMainMenu.nMaxRank - 1; i++) {
+			CtrlMainMenu.rankList[i].strUserName = CtrlMainMenu.rankList[i].strUserName.Trim();
 			if (CtrlMainMenu.rankList[i].strUserName.CompareTo(getInstance.strUserName) == 0) {
 				nAreaMyRank = i + 1;
 				Debug.Log("GetMyRank nAreaMyRank = " + nAreaMyRank);
@@ -1750,7 +1750,7 @@ public class MainApp : MainBase
 						Graphics2D.drawCacheImage(1, "intro_1", 770, 390);
 						introclipimg.setClipping(0, 0, (int)introclipimg.getWidth(), (int)(introclipimg.getHeight() - nClipCount));
 						introclipimg.draw(770, 390);
-						if(1 < nClipCount) nClipCount -= 2;
+						if(0 <= nClipCount) nClipCount -= 2;
 						if(nClipCount < 0) { nClipCount = 0; nScene = 2; }
 			
 						break;

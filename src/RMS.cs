@@ -77,6 +77,7 @@ public class RMS
 				}
 				catch(Exception)
 				{
+					if(hFile != null) hFile.Close();
 					return false;
 				}
 				nFileSize = iobuffer.Length - 4;
@@ -91,6 +92,7 @@ public class RMS
 		}
 		catch(Exception)
 		{
+			if(hFile != null) hFile.Close();
 			return false;
 		}
 		return true;
@@ -315,7 +317,8 @@ public class RMS
 	{
 		byte[] buffer = new byte[nMAX];
 
-		Array.Copy(Encoding.Default.GetBytes(strData), 0, buffer, 0, strData.Length);
+		byte[] data = Encoding.Default.GetBytes(strData);
+		Array.Copy(data, 0, buffer, 0, Math.Min(data.Length, nMAX));
 		writeByteArray(buffer);
 	}
 
@@ -326,9 +329,8 @@ public class RMS
 
         if (strData != null)
         {
-            nLength = strData.Length;
-            buffer = new byte[nLength];
-            Array.Copy(Encoding.Default.GetBytes(strData), 0, buffer, 0, strData.Length);
+            buffer = Encoding.Default.GetBytes(strData);
+            nLength = buffer.Length;
         }
 
 		writeInt(nLength);

@@ -18,6 +18,7 @@ public class RankData
 	public RankData(int nRank, long nD, string strID)
 	{
 		this.nRank = nRank;
+		this.nData = nD;
 		this.strID = strID;
 	}
 

@@ -46,9 +46,10 @@ public class Test : MonoBehaviour
 			Debug.Log("www iS NULL");
 		}
 
-		www = new WWW(url);
-		yield return www;
+		WWW w = new WWW(url);
+		www = w;
+		yield return w;
 
-		GetComponent<GUITexture>().texture = www.texture;
+		GetComponent<GUITexture>().texture = w.texture;
 	}
 }

@@ -35,6 +35,12 @@ public class MenuTests {
 			again.ToMenu();
 			again.WaitFor("text \"Alice\" at 764,96");
 			Assert.Single(servers.game.Pages.Accounts);
+
+			dynamic app = again.Get("MainApp", "getInstance"), info = again.Get("StageInfo", "getInstance");
+			info.SetMyID("Zoë");
+			app.saveGameData();
+			app.loadGameData();
+			Assert.Equal("Zoë", info.getMyID());
 		}
 	}
 
@@ -51,6 +57,7 @@ public class MenuTests {
 			Assert.Contains("sprite 2/ranking_bar_mine", menu);
 			Assert.Equal(2, menu.Split('\n').Count(l => l.Contains("sprite 2/ranking_bar_other")));
 			Assert.DoesNotContain("Receiving rank data", menu);
+			Assert.Matches("text \"\\d+\\w+ left\" at [\\d.]+,54 [\\d.]+x16 ", menu);
 			game.Do("tap 600 70\nwait 0.3");
 			Assert.Contains("Chips will be reset every monday", game.Shot());
 		}
