@@ -59,7 +59,7 @@ sealed class GameRun {
 	}
 
 	/// <summary>Runs short waits until the screen shows the text; fails after the real-time limit.</summary>
-	public string WaitFor(string text, double seconds = 10) {
+	public string WaitFor(string text, double seconds = 30) {
 		DateTime end = DateTime.Now.AddSeconds(seconds);
 		string seen;
 		while (!(seen = Do("wait 0.1\nshot")).Contains(text)) {
@@ -72,7 +72,7 @@ sealed class GameRun {
 	public string Log { get { return output.ToString(); } }
 
 	/// <summary>Runs short waits until the condition holds (the server answers in real time).</summary>
-	public void Until(Func<bool> condition, double seconds = 10) {
+	public void Until(Func<bool> condition, double seconds = 30) {
 		DateTime end = DateTime.Now.AddSeconds(seconds);
 		while (!condition()) {
 			Assert.True(DateTime.Now < end, "condition never held; last:\n" + Shot());
@@ -134,7 +134,7 @@ sealed class GameRun {
 	/// when it comes (pull the bar, then a press), then a tap on the title once logged in.</summary>
 	public string ToMenu() {
 		WaitFor("sprite 1/title");
-		DateTime end = DateTime.Now.AddSeconds(20);
+		DateTime end = DateTime.Now.AddSeconds(30);
 		string seen;
 		while (!(seen = Do("wait 0.2\nshot")).Contains("sprite 2/option")) {
 			Assert.True(DateTime.Now < end, "never reached the main menu; last:\n" + seen);

@@ -49,12 +49,12 @@ public class MenuTests {
 		using (Servers servers = new Servers()) {
 			Start().ToMenu();
 			GameRun game = GameRun.AtMenu("Bob");
-			string menu = game.WaitFor("sprite elroro2013.jpg at 736,164");
+			game.WaitFor("sprite elroro2013.jpg at 736,164");
+			string menu = game.WaitFor("sprite 2/ranking_bar_mine");
 			Assert.Equal(5, menu.Split('\n').Count(l => l.Contains("sprite 2/heart_full")));
 			Assert.Contains("text \"MAX\"", menu);
 			Assert.Contains("text \"Level 1\"", menu);
 			Assert.Contains("sprite 12/0", menu);
-			Assert.Contains("sprite 2/ranking_bar_mine", menu);
 			Assert.Equal(2, menu.Split('\n').Count(l => l.Contains("sprite 2/ranking_bar_other")));
 			Assert.DoesNotContain("Receiving rank data", menu);
 			Assert.Matches("text \"\\d+\\w+ left\" at [\\d.]+,54 [\\d.]+x16 ", menu);

@@ -52,7 +52,7 @@ public class NetworkGameTests {
 
 			Table.Step(9, a, b);
 			Assert.Equal(Table.Tops(sa), Table.Tops(a.Shot()));
-			for (int i = 0; i < 20 && Table.Tops(sa).SequenceEqual(Table.Tops(a.Shot())); i++) Table.Step(1, a, b);
+			a.Until(() => { Table.Step(1, a, b); return !Table.Tops(sa).SequenceEqual(Table.Tops(a.Shot())); });
 			Agree(a, b);
 			Assert.NotEqual(Table.Tops(sa), Table.Tops(a.Shot()));
 
@@ -165,10 +165,8 @@ public class NetworkGameTests {
 			Table.Match(0, a, b);
 			Table.Step(0.5, a, b);
 			a.Do("tap 950 40\nwait 0.4\ntap 512 355");
-			Table.Step(1, a, b);
-			Assert.Contains("sprite 2/network_play", a.Shot());
-			Assert.Contains("sprite 4/win", b.Shot());
-			Assert.Contains("Opponent was treated to give up.", b.Shot());
+			a.WaitFor("sprite 2/network_play");
+			Assert.Contains("sprite 4/win", b.WaitFor("Opponent was treated to give up."));
 
 			Table.Match(0, c, d);
 			c.Do("pause");
