@@ -57,7 +57,7 @@ public class CtrlIDInput : CtrlScene
 			LevelFont.setColor(0xFFFFFF00);			
 			LevelFont.drawString(	GameManager.cx-144,
 									GameManager.cy+54,
-									exPlane.Anchor.CENTER
+									exPlane.Anchor.MidCenter
 								);
 		}
 		
@@ -123,10 +123,10 @@ public class CtrlIDInput : CtrlScene
 		Graphics2D.setColor( 0x80000000 );
 		Graphics2D.fillRect( 0, 0, GameManager.ASW,GameManager.ASH );
 		
-		ci.draw(4, "back", 							GameManager.cx, 				GameManager.cy, 	exPlane.Anchor.CENTER, true );		
-		ci.draw(4, "id_informaion", 				GameManager.cx, 				GameManager.cy-144, exPlane.Anchor.CENTER, true );
-		ci.draw(4, "id_registration", 				GameManager.cx+90, 				GameManager.cy-90, 	exPlane.Anchor.CENTER, true );
-		ci.draw(4, "id_info_back", 					GameManager.cx-140, 			GameManager.cy+20, 	exPlane.Anchor.CENTER, true );
+		ci.draw(4, "back", 							GameManager.cx, 				GameManager.cy, 	exPlane.Anchor.MidCenter, true );		
+		ci.draw(4, "id_informaion", 				GameManager.cx, 				GameManager.cy-144, exPlane.Anchor.MidCenter, true );
+		ci.draw(4, "id_registration", 				GameManager.cx+90, 				GameManager.cy-90, 	exPlane.Anchor.MidCenter, true );
+		ci.draw(4, "id_info_back", 					GameManager.cx-140, 			GameManager.cy+20, 	exPlane.Anchor.MidCenter, true );
 		
 		// When the photo exists, the loading font is destroyed and set to null. The loading branch
 		// below checks for null, so the dots never come back after this point.
@@ -156,10 +156,10 @@ public class CtrlIDInput : CtrlScene
 				
 				switch(nLodingToggle)
 				{
-				case 0:ImageLoadingFont.drawString("Loading.", 		GameManager.cx-144-50, 	GameManager.cy-16, exPlane.Anchor.MIDDLE_LEFT).setZ(Image2D.depth);				break;
-				case 1:ImageLoadingFont.drawString("Loading..", 		GameManager.cx-144-50, 	GameManager.cy-16, exPlane.Anchor.MIDDLE_LEFT).setZ(Image2D.depth);				break;
-				case 2:ImageLoadingFont.drawString("Loading...", 		GameManager.cx-144-50, 	GameManager.cy-16, exPlane.Anchor.MIDDLE_LEFT).setZ(Image2D.depth);				break;
-				case 3:ImageLoadingFont.drawString("Loading....", 		GameManager.cx-144-50, 	GameManager.cy-16, exPlane.Anchor.MIDDLE_LEFT).setZ(Image2D.depth);				break;
+				case 0:ImageLoadingFont.drawString("Loading.", 		GameManager.cx-144-50, 	GameManager.cy-16, exPlane.Anchor.MidLeft).setZ(Image2D.depth);				break;
+				case 1:ImageLoadingFont.drawString("Loading..", 		GameManager.cx-144-50, 	GameManager.cy-16, exPlane.Anchor.MidLeft).setZ(Image2D.depth);				break;
+				case 2:ImageLoadingFont.drawString("Loading...", 		GameManager.cx-144-50, 	GameManager.cy-16, exPlane.Anchor.MidLeft).setZ(Image2D.depth);				break;
+				case 3:ImageLoadingFont.drawString("Loading....", 		GameManager.cx-144-50, 	GameManager.cy-16, exPlane.Anchor.MidLeft).setZ(Image2D.depth);				break;
 				}
 			}
 		}
@@ -173,7 +173,7 @@ public class CtrlIDInput : CtrlScene
 			IDFont.drawString(	MainApp.getInstance.strIDText,	
 								GameManager.cx-144,
 								GameManager.cy+104,
-								exPlane.Anchor.CENTER
+								exPlane.Anchor.MidCenter
 							).setZ(Image2D.depth);
 		}
 		// 신규 유저 아드을 얻어와서 그리기 
@@ -182,7 +182,7 @@ public class CtrlIDInput : CtrlScene
 			IDFont.drawString(StageInfo.getInstance.getMyID(),	
 								GameManager.cx-144,
 								GameManager.cy+104,
-								exPlane.Anchor.CENTER
+								exPlane.Anchor.MidCenter
 							).setZ(Image2D.depth);
 		}
 		
@@ -192,7 +192,7 @@ public class CtrlIDInput : CtrlScene
 			IDFont.drawString(	MainApp.getInstance.strIDText,	
 								GameManager.cx-144,
 								GameManager.cy+104,
-								exPlane.Anchor.CENTER
+								exPlane.Anchor.MidCenter
 							).setZ(Image2D.depth);
 			
 			if (EditFont == null) 
@@ -205,7 +205,7 @@ public class CtrlIDInput : CtrlScene
 			EditFont.drawString(def.getString(defText.Type.ID_INPUT), 
 								GameManager.cx+90, 	
 								GameManager.cy-46, 
-								exPlane.Anchor.CENTER
+								exPlane.Anchor.MidCenter
 								).setZ(Image2D.depth); 
 		}
 		else 
@@ -220,7 +220,7 @@ public class CtrlIDInput : CtrlScene
 			EditFont.drawString(def.getString(defText.Type.ID_INPUT), 
 								GameManager.cx+90, 	
 								GameManager.cy-46, 
-								exPlane.Anchor.CENTER
+								exPlane.Anchor.MidCenter
 								).setZ(Image2D.depth); 
 		}
 		
@@ -229,7 +229,7 @@ public class CtrlIDInput : CtrlScene
 			IdRelationFont.drawString(	def.getString(defText.Type.ID_CAN_INPUT),	
 										GameManager.cx+100,
 										GameManager.cy-6,
-										exPlane.Anchor.CENTER
+										exPlane.Anchor.MidCenter
 									).setZ(Image2D.depth);
 		}
 		

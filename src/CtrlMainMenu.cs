@@ -359,7 +359,7 @@ public class CtrlMainMenu : CtrlScene
 				temptext += def.getString(defText.Type.INFO_RANK_REMIND_MINUTE);
 			}
 	
-			fontRakingTime.drawString(temptext,(GameManager.cx-10),54,exPlane.Anchor.TOP_CENTER );
+			fontRakingTime.drawString(temptext,(GameManager.cx-10),54,exPlane.Anchor.TopCenter );
 		}
 	}
 
@@ -554,8 +554,8 @@ public class CtrlMainMenu : CtrlScene
 			
 			if (rankPanel != null && rankPanel.isScroll())
 			{
-				ci.draw( 2, "scroll_back", 		(float)(GameManager.cx + 96),	110.0f,exPlane.Anchor.TOP_CENTER,true );
-				ci.draw( 2, "scroll_bar", 		(float)(GameManager.cx + 98),	(float)(110+rankPanel.getActualScrl(259)),exPlane.Anchor.TOP_CENTER,true );
+				ci.draw( 2, "scroll_back", 		(float)(GameManager.cx + 96),	110.0f,exPlane.Anchor.TopCenter,true );
+				ci.draw( 2, "scroll_bar", 		(float)(GameManager.cx + 98),	(float)(110+rankPanel.getActualScrl(259)),exPlane.Anchor.TopCenter,true );
 			}
 			
 			if (rankPanel == null)
@@ -671,17 +671,17 @@ public class CtrlMainMenu : CtrlScene
 						{
 							
 							Image2D      imgBarback = new Image2D(2, "ranking_bar_other", true);
-							rankPanel.addPlane( imgBarback, 15, ((idx-nTopIndex)*nGAP),exPlane.Anchor.TOP_LEFT);
+							rankPanel.addPlane( imgBarback, 15, ((idx-nTopIndex)*nGAP),exPlane.Anchor.TopLeft);
 							imgBarback.show();
 
 							Image2D image = new Image2D(7, rankList[idx].strLanguage, false);
-							rankPanel.addPlane(image, 350, ((idx-nTopIndex)*nGAP)+10,exPlane.Anchor.TOP_LEFT);
+							rankPanel.addPlane(image, 350, ((idx-nTopIndex)*nGAP)+10,exPlane.Anchor.TopLeft);
 							image.show();
 
-							rankPanel.addPlane(fontRank[idx], 65, ((idx-nTopIndex)*nGAP)-6, false, exPlane.Anchor.TOP_CENTER, false);
-							rankPanel.addPlane(fontLevel[idx], 474, ((idx-nTopIndex)*nGAP)+0, false, exPlane.Anchor.TOP_LEFT,false);
-							rankPanel.addPlane(fontScore[idx], 460, ((idx-nTopIndex)*nGAP)+22, false, exPlane.Anchor.TOP_LEFT, false);
-							rankPanel.addPlane(fontUserID[idx], 150, ((idx-nTopIndex)*nGAP)-18, false, exPlane.Anchor.TOP_LEFT, true);
+							rankPanel.addPlane(fontRank[idx], 65, ((idx-nTopIndex)*nGAP)-6, false, exPlane.Anchor.TopCenter, false);
+							rankPanel.addPlane(fontLevel[idx], 474, ((idx-nTopIndex)*nGAP)+0, false, exPlane.Anchor.TopLeft,false);
+							rankPanel.addPlane(fontScore[idx], 460, ((idx-nTopIndex)*nGAP)+22, false, exPlane.Anchor.TopLeft, false);
+							rankPanel.addPlane(fontUserID[idx], 150, ((idx-nTopIndex)*nGAP)-18, false, exPlane.Anchor.TopLeft, true);
 						}
 					}
 					else break;			
@@ -732,37 +732,37 @@ public class CtrlMainMenu : CtrlScene
 				// The "mine" bar always sits below the seventh row: 7*51 + 86 = 443.
 				Sy = 7 * nGAP + (DF_RANKING_START_YPOS-20);
 
-				ci.draw( 2, "ranking_bar_mine", Sx, Sy - 30, exPlane.Anchor.TOP_LEFT, true );			
+				ci.draw( 2, "ranking_bar_mine", Sx, Sy - 30, exPlane.Anchor.TopLeft, true );			
      
 				if (MainApp.getInstance.strUserName == System.String.Empty)
 				{
 					if (fontUserID[nShowRank] != null)
 					{
-						fontUserID[nShowRank].drawString(def.getString(defText.Type.NORANK),	214, Sy - 30+6,	exPlane.Anchor.TOP_LEFT ).setZ(Image2D.depth);
+						fontUserID[nShowRank].drawString(def.getString(defText.Type.NORANK),	214, Sy - 30+6,	exPlane.Anchor.TopLeft ).setZ(Image2D.depth);
 					}
 				}
 				else
 				{
-					ci.draw(7, MainApp.getInstance.strContryCode,  414,		Sy+10-32,  exPlane.Anchor.TOP_LEFT, false );
+					ci.draw(7, MainApp.getInstance.strContryCode,  414,		Sy+10-32,  exPlane.Anchor.TopLeft, false );
       
-					fontRank[nShowRank].drawString(	Sx + DF_RANKING_BOX_XPOS,  Sy-6,	exPlane.Anchor.MIDDLE_CENTER ).setZ(Image2D.depth);
+					fontRank[nShowRank].drawString(	Sx + DF_RANKING_BOX_XPOS,  Sy-6,	exPlane.Anchor.MidCenter ).setZ(Image2D.depth);
 
 					if (fontLevel[nShowRank] != null)
 					{
 						fontLevel[nShowRank].setColor(0xFF000000);
-						fontLevel[nShowRank].drawString(	538,	 Sy - 30+6,		exPlane.Anchor.TOP_LEFT ).setZ(Image2D.depth);
+						fontLevel[nShowRank].drawString(	538,	 Sy - 30+6,		exPlane.Anchor.TopLeft ).setZ(Image2D.depth);
 					} 
 
 					if (fontScore[nShowRank] != null)
 					{
 
 				
-						fontScore[nShowRank].drawString(	524,	Sy+22-30+4,	exPlane.Anchor.TOP_LEFT ).setZ(Image2D.depth);
+						fontScore[nShowRank].drawString(	524,	Sy+22-30+4,	exPlane.Anchor.TopLeft ).setZ(Image2D.depth);
 					}
 
 					if (fontUserID[nShowRank] != null)
 					{
-						fontUserID[nShowRank].drawString(	MainApp.getInstance.strUserName,	214,	Sy - 30+6,	exPlane.Anchor.TOP_LEFT ).setZ(Image2D.depth);
+						fontUserID[nShowRank].drawString(	MainApp.getInstance.strUserName,	214,	Sy - 30+6,	exPlane.Anchor.TopLeft ).setZ(Image2D.depth);
 					}
 				}
 			}
@@ -773,7 +773,7 @@ public class CtrlMainMenu : CtrlScene
 			if (fontReceiving != null)
 			{
 				// The text bobs 10 px every 250 ms of system time while it waits for data.
-				fontReceiving.drawString((GameManager.cx-180),	(GameManager.cy-30)+((def.getSystemTime()%500)<250?10:0),	exPlane.Anchor.MIDDLE_CENTER ).setZ(Image2D.depth);
+				fontReceiving.drawString((GameManager.cx-180),	(GameManager.cy-30)+((def.getSystemTime()%500)<250?10:0),	exPlane.Anchor.MidCenter ).setZ(Image2D.depth);
 			}
 		}
 	}
@@ -788,7 +788,7 @@ public class CtrlMainMenu : CtrlScene
 		
 		if (rankPanel != null) 		{ rankPanel.scrollProc(); }
 		
-		numDiamond.draw((int)MainApp.getInstance.nDiamondCount,810,358,exPlane.Anchor.TOP_CENTER);
+		numDiamond.draw((int)MainApp.getInstance.nDiamondCount,810,358,exPlane.Anchor.TopCenter);
 	
 		base.onPaint();
 		procBtnNotification();

@@ -65,7 +65,7 @@ public class CtrlMainMenuFB : CtrlMainMenu
 			case 0:	//스코어 리스트 얻어옴
 					// Blinks the "receiving" text by dropping it 10 pixels for the first 250 ms of
 					// every 500 ms.
-					fontReceiving.drawString(GameManager.cx-180,GameManager.cy-30+((def.getSystemTime()%500)<250 ? 10:0), exPlane.Anchor.CENTER);
+					fontReceiving.drawString(GameManager.cx-180,GameManager.cy-30+((def.getSystemTime()%500)<250 ? 10:0), exPlane.Anchor.MidCenter);
 					
 					
 					int		state = TStoreInAppManager.Instance.FB_GetScoreListState();
@@ -113,7 +113,7 @@ public class CtrlMainMenuFB : CtrlMainMenu
 
 						if (fontReceiving != null)
 						{
-							fontReceiving.drawString(GameManager.cx-180,GameManager.cy-30+((def.getSystemTime()%500)<250 ? 10:0), exPlane.Anchor.CENTER);
+							fontReceiving.drawString(GameManager.cx-180,GameManager.cy-30+((def.getSystemTime()%500)<250 ? 10:0), exPlane.Anchor.MidCenter);
 						}
 						
 						return;
@@ -125,8 +125,8 @@ public class CtrlMainMenuFB : CtrlMainMenu
 					
 					if (rankPanel != null && rankPanel.isScroll() == true)
 					{
-						ci.draw(2, "scroll_back", (float)GameManager.cx + 95 + 1, 110, exPlane.Anchor.TOP_CENTER, true);
-						ci.draw(2, "scroll_bar", (float)GameManager.cx + 95 + 1 + 2, (float)110 + rankPanel.getActualScrl(259), exPlane.Anchor.TOP_CENTER, true);
+						ci.draw(2, "scroll_back", (float)GameManager.cx + 95 + 1, 110, exPlane.Anchor.TopCenter, true);
+						ci.draw(2, "scroll_bar", (float)GameManager.cx + 95 + 1 + 2, (float)110 + rankPanel.getActualScrl(259), exPlane.Anchor.TopCenter, true);
 					}
 					
 					if (fontReceiving != null)
@@ -254,22 +254,22 @@ public class CtrlMainMenuFB : CtrlMainMenu
 							if (i < 100)
 							{
 								img = new Image2D(2, "ranking_bar_other", true);
-								rankPanel.addPlane( img, 15, j*margin, exPlane.Anchor.TOP_LEFT);
+								rankPanel.addPlane( img, 15, j*margin, exPlane.Anchor.TopLeft);
 								img.show();
 								
 								FacebookImage fb = new FacebookImage();
 								fb.prepare(rankList[i].strFID);
-								rankPanel.addPlane(fb, 90, 7+j*margin, exPlane.Anchor.TOP_LEFT);
+								rankPanel.addPlane(fb, 90, 7+j*margin, exPlane.Anchor.TopLeft);
 								
 								img = new Image2D(7, rankList[i].strLanguage, false);
-								rankPanel.addPlane(img, 350, 10+j*margin, exPlane.Anchor.TOP_LEFT);
+								rankPanel.addPlane(img, 350, 10+j*margin, exPlane.Anchor.TopLeft);
 								
 								img.show();
 								
-								rankPanel.addPlane( fontRank[i], 65, -06+j*margin, false, exPlane.Anchor.TOP_CENTER, false);
-								rankPanel.addPlane( fontLevel[i], 474, 0+j*margin, false, exPlane.Anchor.TOP_LEFT, false);
-								rankPanel.addPlane( fontScore[i], 460, 22+j*margin, false, exPlane.Anchor.TOP_LEFT, false);
-								rankPanel.addPlane( fontUserID[i], 150, -18+j*margin, false, exPlane.Anchor.TOP_LEFT, true);
+								rankPanel.addPlane( fontRank[i], 65, -06+j*margin, false, exPlane.Anchor.TopCenter, false);
+								rankPanel.addPlane( fontLevel[i], 474, 0+j*margin, false, exPlane.Anchor.TopLeft, false);
+								rankPanel.addPlane( fontScore[i], 460, 22+j*margin, false, exPlane.Anchor.TopLeft, false);
+								rankPanel.addPlane( fontUserID[i], 150, -18+j*margin, false, exPlane.Anchor.TopLeft, true);
 							}
 							
 							j++;
@@ -333,7 +333,7 @@ public class CtrlMainMenuFB : CtrlMainMenu
 						// independent of scroll.
 						ny   = 7*margin + 106 - 20;
 						
-						ci.draw(2, "ranking_bar_mine", (float)x, (float)ny - 30, exPlane.Anchor.TOP_LEFT, true);
+						ci.draw(2, "ranking_bar_mine", (float)x, (float)ny - 30, exPlane.Anchor.TopLeft, true);
 						
 						// An empty user name shows the no-rank text in place of the player's
 						// details.
@@ -341,19 +341,19 @@ public class CtrlMainMenuFB : CtrlMainMenu
 						{
 							if (fontUserID[mymargin] != null)
 							{
-								fontUserID[mymargin].drawString(def.getString(defText.Type.NORANK),214, ny - 30 + 6 + 0, exPlane.Anchor.TOP_LEFT).setZ(Image2D.depth);
+								fontUserID[mymargin].drawString(def.getString(defText.Type.NORANK),214, ny - 30 + 6 + 0, exPlane.Anchor.TopLeft).setZ(Image2D.depth);
 							}
 						}
 						else
 						{
-							ci.draw(7, MainApp.getInstance.strContryCode, (float)(404f+10f),(float)ny+10f-32, exPlane.Anchor.TOP_LEFT, false);
+							ci.draw(7, MainApp.getInstance.strContryCode, (float)(404f+10f),(float)ny+10f-32, exPlane.Anchor.TopLeft, false);
 							
-							fontRank[mymargin].drawString(x + 50,ny - 6, exPlane.Anchor.CENTER).setZ(Image2D.depth);
+							fontRank[mymargin].drawString(x + 50,ny - 6, exPlane.Anchor.MidCenter).setZ(Image2D.depth);
 							
 							if (MyfbShowImg != null) 
 							{
 								
-								MyfbShowImg.draw((float)(x+80),(float)(ny - 5), exPlane.Anchor.CENTER_LEFT).setZ(Image2D.depth);
+								MyfbShowImg.draw((float)(x+80),(float)(ny - 5), exPlane.Anchor.MidLeft).setZ(Image2D.depth);
 							}
 							
 							if (fontLevel[mymargin] != null)
@@ -361,27 +361,27 @@ public class CtrlMainMenuFB : CtrlMainMenu
 								// The colour is set again on each draw, so the level text stays
 								// black whichever path created it.
 								fontLevel[mymargin].setColor( ( 0xffu << 24 ) | ( 0u << 16 ) | ( 0u << 8 ) | ( 0u ) );
-								fontLevel[mymargin].drawString(538,ny - 30 + 6 + 0, exPlane.Anchor.TOP_LEFT).setZ(Image2D.depth);
+								fontLevel[mymargin].drawString(538,ny - 30 + 6 + 0, exPlane.Anchor.TopLeft).setZ(Image2D.depth);
 							}							
 							
 							if (fontScore[mymargin] != null)
 							{
-								fontScore[mymargin].drawString(524, ny + 22 - 30 + 4, exPlane.Anchor.TOP_LEFT).setZ(Image2D.depth);
+								fontScore[mymargin].drawString(524, ny + 22 - 30 + 4, exPlane.Anchor.TopLeft).setZ(Image2D.depth);
 							}							
 							
 							if (fontUserID[mymargin] != null)
 							{
-								fontUserID[mymargin].drawString(MainApp.getInstance.strUserName,214, ny - 30 + 6 + 0, exPlane.Anchor.TOP_LEFT).setZ(Image2D.depth);
+								fontUserID[mymargin].drawString(MainApp.getInstance.strUserName,214, ny - 30 + 6 + 0, exPlane.Anchor.TopLeft).setZ(Image2D.depth);
 							}
 						}
 					}
 				
 				break;
 			case -1:
-				fontReceiving.drawString(def.getString(defText.Type.FB_NODATA), GameManager.cx-180, GameManager.cy - 30, exPlane.Anchor.CENTER);
+				fontReceiving.drawString(def.getString(defText.Type.FB_NODATA), GameManager.cx-180, GameManager.cy - 30, exPlane.Anchor.MidCenter);
 				break;
 			case -2:
-				fontReceiving.drawString(def.getString(defText.Type.NORANK), GameManager.cx-180, GameManager.cy - 30, exPlane.Anchor.CENTER);
+				fontReceiving.drawString(def.getString(defText.Type.NORANK), GameManager.cx-180, GameManager.cy - 30, exPlane.Anchor.MidCenter);
 				break;
 		}
 		

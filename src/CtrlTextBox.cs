@@ -62,11 +62,11 @@ public class CtrlTextBox : CtrlScene {
 
 	public override void onPaint() {
 		imgBack.draw(GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter);
-		fontText.drawString(strText, GameManager.cx, GameManager.cy - 150, exPlane.Anchor.TOP_CENTER).setZ(0);
+		fontText.drawString(strText, GameManager.cx, GameManager.cy - 150, exPlane.Anchor.TopCenter).setZ(0);
 		base.onPaint();
 		for (int i = 0; i < fontLabel.Length; i++) {
 			CtrlButton btn = (CtrlButton)child[i];
-			fontLabel[i].drawString(btn.getAddXpos() + (int)btn.imgBtn.getWidth() / 2, btn.getAddYpos() + (int)btn.imgBtn.getHeight() / 2, exPlane.Anchor.MIDDLE_CENTER).setZ(0);
+			fontLabel[i].drawString(btn.getAddXpos() + (int)btn.imgBtn.getWidth() / 2, btn.getAddYpos() + (int)btn.imgBtn.getHeight() / 2, exPlane.Anchor.MidCenter).setZ(0);
 		}
 		procBtnNotification();
 	}

@@ -70,28 +70,28 @@ public class MSFont : CustomObject
 		SysFontText.PivotAlignment anc;
 		switch(anchor)
 		{
-		case exPlane.Anchor.TOP_RIGHT:
+		case exPlane.Anchor.TopRight:
 			anc = SysFontText.PivotAlignment.TOPRIGHT;
 			break;
-		case exPlane.Anchor.BOTTOM_LEFT:
+		case exPlane.Anchor.BotLeft:
 			anc = SysFontText.PivotAlignment.BOTTOMLEFT;
 			break;
 		case exPlane.Anchor.BotCenter:
 			anc = SysFontText.PivotAlignment.BOTTOM;
 			break;
-		case exPlane.Anchor.BOTTOM_RIGHT:
+		case exPlane.Anchor.BotRight:
 			anc = SysFontText.PivotAlignment.BOTTOMRIGHT;
 			break;
-		case exPlane.Anchor.MIDDLE_LEFT:
+		case exPlane.Anchor.MidLeft:
 			anc = SysFontText.PivotAlignment.LEFT;
 			break;
-		case exPlane.Anchor.MIDDLE_CENTER:
+		case exPlane.Anchor.MidCenter:
 			anc = SysFontText.PivotAlignment.CENTER;
 			break;
-		case exPlane.Anchor.MIDDLE_RIGHT:
+		case exPlane.Anchor.MidRight:
 			anc = SysFontText.PivotAlignment.RIGHT;
 			break;
-		case exPlane.Anchor.TOP_CENTER:
+		case exPlane.Anchor.TopCenter:
 			anc = SysFontText.PivotAlignment.TOP;
 			break;
 		default:

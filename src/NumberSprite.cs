@@ -111,7 +111,7 @@ public class NumberSprite
 			}
 		}
 	}
-	public void draw(int num, int x, int y, float nDepth, exPlane.Anchor anchor = exPlane.Anchor.TOP_LEFT)
+	public void draw(int num, int x, int y, float nDepth, exPlane.Anchor anchor = exPlane.Anchor.TopLeft)
     {
         setNum(num);
 
@@ -125,7 +125,7 @@ public class NumberSprite
 		draw(x,y,anchor);
     }
 
-    public void draw(int num, int x, int y, exPlane.Anchor anchor = exPlane.Anchor.TOP_LEFT)
+    public void draw(int num, int x, int y, exPlane.Anchor anchor = exPlane.Anchor.TopLeft)
     {
         setNum(num);
         
@@ -140,12 +140,12 @@ public class NumberSprite
 				imgList[i].setZ(nDepth);
 			}
 		}
-		draw(x,y,exPlane.Anchor.TOP_LEFT);
+		draw(x,y,exPlane.Anchor.TopLeft);
 	}
     public void draw(int x, int y)
     {
        
-        draw(x, y, exPlane.Anchor.TOP_LEFT);
+        draw(x, y, exPlane.Anchor.TopLeft);
     }
 
 	public void draw(int x, int y, exPlane.Anchor anchor)
@@ -154,10 +154,10 @@ public class NumberSprite
 		{
 			switch(anchor)
 			{
-			case exPlane.Anchor.TOP_RIGHT:
+			case exPlane.Anchor.TopRight:
 				x -= nTotalWidth;
 				break;
-			case exPlane.Anchor.TOP_CENTER:
+			case exPlane.Anchor.TopCenter:
 				x -= nTotalWidth/2;
 				break;
 			}
@@ -165,12 +165,12 @@ public class NumberSprite
 
 		if(imgPlus != null)
 		{
-			imgPlus.draw(x - (imgPlus.getWidth()+2), y + imgPlus.getHeight() - 1, exPlane.Anchor.BOTTOM_LEFT);
+			imgPlus.draw(x - (imgPlus.getWidth()+2), y + imgPlus.getHeight() - 1, exPlane.Anchor.BotLeft);
 		}
 		
 		for(int i = curLen - 1; i >= 0; i--)
         {
-			imgList[i].draw(x, y + imgList[0].getHeight(), exPlane.Anchor.BOTTOM_LEFT);
+			imgList[i].draw(x, y + imgList[0].getHeight(), exPlane.Anchor.BotLeft);
 			x += nSpace;
         }
     }
