@@ -345,9 +345,9 @@ public class CtrlSingleGame : CtrlScene
 		setBack(true);
 		#endregion
 
-		for(int num=0;num<2;num++)
+		for(int i=0;i<2;i++)
 		{
-			m_pPlayer[num].setFloorCard(m_pFloor);
+			m_pPlayer[i].setFloorCard(m_pFloor);
 		}
 
         for (int i = 0; i < 2; i++)
@@ -391,11 +391,11 @@ public class CtrlSingleGame : CtrlScene
 
 	public void setBack(bool bBack2)
 	{
-		for(int num=0;num<2;num++)
+		for(int i=0;i<2;i++)
 		{
-			if(m_pPlayer[num] != null)
+			if(m_pPlayer[i] != null)
 			{
-				 m_pPlayer[num].setBack(bBack2);
+				 m_pPlayer[i].setBack(bBack2);
 			}
 		}
 		if (m_pFloor != null)
@@ -506,9 +506,9 @@ public class CtrlSingleGame : CtrlScene
 			m_pPlayer[i] = new Player2(i, true);
         }
 		m_pFloor = new Floor(0);
-		for(int num=0;num<2;num++)
+		for(int i=0;i<2;i++)
 		{
-			m_pPlayer[num].setFloorCard(m_pFloor);
+			m_pPlayer[i].setFloorCard(m_pFloor);
 		}
 		for (int i=0;i<26;i++)
 		{
@@ -665,15 +665,15 @@ public class CtrlSingleGame : CtrlScene
 		nCloseCard[0] = nCloseCard1;
 		nCloseCard[1] = nCloseCard2;
 
-		for(int num=0; num < 2; num++)
+		for(int i=0; i < 2; i++)
 		{
-			for(int num2=0; num2 < 4; num2++)
+			for(int j=0; j < 4; j++)
 			{
-				if(m_pPlayer[num].m_pOpenCard[num2] != null)
+				if(m_pPlayer[i].m_pOpenCard[j] != null)
 				{
-					for(int num3=0; num3 < 2; num3++)
+					for(int k=0; k < 2; k++)
 					{
-						if(nCloseCard[num3] > 0 && CheckCard(nCloseCard[num3], m_pPlayer[num].m_pOpenCard[num2].idx))
+						if(nCloseCard[k] > 0 && CheckCard(nCloseCard[k], m_pPlayer[i].m_pOpenCard[j].idx))
 						{
 							return bCorrect;
 						}
@@ -694,19 +694,19 @@ public class CtrlSingleGame : CtrlScene
 			return bCorrect;
 		}
 		//각각의 유저
-		for(int num=0; num < 2; num++)
+		for(int i=0; i < 2; i++)
 		{
 			//패가 없으면 바로 카드비교
-			if(m_pPlayer[num].GetOpenCardCount() == 4)
+			if(m_pPlayer[i].GetOpenCardCount() == 4)
 			{
-				for(int num2=0; num2 < 4; num2++)
+				for(int j=0; j < 4; j++)
 				{
 					//현재 플레이어의 카드와 바닥 카드 비교
-					if(m_pPlayer[num].m_pOpenCard[num2] != null)
+					if(m_pPlayer[i].m_pOpenCard[j] != null)
 					{
-						for(int num3=0; num3 < 2; num3++)
+						for(int k=0; k < 2; k++)
 						{
-							if(m_pFloor.GetCardNumber(num3) > 0 && CheckCard(m_pFloor.GetCardNumber(num3), m_pPlayer[num].m_pOpenCard[num2].idx))
+							if(m_pFloor.GetCardNumber(k) > 0 && CheckCard(m_pFloor.GetCardNumber(k), m_pPlayer[i].m_pOpenCard[j].idx))
 							{
 								return bCorrect;
 							}
@@ -718,17 +718,17 @@ public class CtrlSingleGame : CtrlScene
 			{
 				// A player with a free slot who still has deck cards can refill, so the board is
 				// not considered stuck.
-				if (m_pPlayer[num].m_pCloseCard.Count > 0)
+				if (m_pPlayer[i].m_pCloseCard.Count > 0)
                 {
 					return bCorrect;
 				}
-				for(int num2=0; num2 < 4; num2++)
+				for(int j=0; j < 4; j++)
 				{
-					if(m_pPlayer[num].m_pOpenCard[num2] != null)
+					if(m_pPlayer[i].m_pOpenCard[j] != null)
 					{
-						for(int num3=0; num3 < 2; num3++)
+						for(int k=0; k < 2; k++)
 						{
-							if(m_pFloor.GetCardNumber(num3) > 0 && CheckCard(m_pFloor.GetCardNumber(num3), m_pPlayer[num].m_pOpenCard[num2].idx))
+							if(m_pFloor.GetCardNumber(k) > 0 && CheckCard(m_pFloor.GetCardNumber(k), m_pPlayer[i].m_pOpenCard[j].idx))
 							{
 								return bCorrect;
 							}
@@ -759,11 +759,11 @@ public class CtrlSingleGame : CtrlScene
 			nCurVal[0] = m_pPlayer[0].m_pCloseCard.Count - 1;
 			nCurVal[1] = m_pPlayer[1].m_pCloseCard.Count - 1;
 
-			for(int num=0; num < 2; num++)
+			for(int i=0; i < 2; i++)
 			{
-				if(nCurVal[num] < 0)
+				if(nCurVal[i] < 0)
 				{
-					nCurVal[num] = 0;
+					nCurVal[i] = 0;
 				}
 			}
 			// Both indices step down together while the pair gives no open card a playable
@@ -775,24 +775,24 @@ public class CtrlSingleGame : CtrlScene
 				{
 					break;
 				}
-				for(int num=0; num < 2; num++)
+				for(int i=0; i < 2; i++)
 				{
-					nCurVal[num]--;
+					nCurVal[i]--;
 					
-					if(nCurVal[num] < 0)
+					if(nCurVal[i] < 0)
 					{
-						nCurVal[num] = 0;
+						nCurVal[i] = 0;
 					}
 				}				
 			}
-			for(int num=0; num < 2; num++)
+			for(int i=0; i < 2; i++)
 			{
 				// Moves the chosen deck card onto the pile with the same index as its owner and
 				// removes it from the deck. Pile 0 belongs to player 0 and pile 1 to player 1.
-				if ( nCurVal[num] >=0 && m_pPlayer[num].m_pCloseCard[nCurVal[num]] != null)
+				if ( nCurVal[i] >=0 && m_pPlayer[i].m_pCloseCard[nCurVal[i]] != null)
 				{
-					 m_pFloor.AddCard(num, new Card (m_pPlayer[num].m_pCloseCard[nCurVal[num]].nCardNum ,nCenterCardXpos[num] ,nCenterCardYpos[num]  ,false, num, nCardShowYpos[num], 0));
-					m_pPlayer[num].RemoveCloseCard(nCurVal[num]);
+					 m_pFloor.AddCard(i, new Card (m_pPlayer[i].m_pCloseCard[nCurVal[i]].nCardNum ,nCenterCardXpos[i] ,nCenterCardYpos[i]  ,false, i, nCardShowYpos[i], 0));
+					m_pPlayer[i].RemoveCloseCard(nCurVal[i]);
 				}
 			}
 		}
@@ -806,23 +806,23 @@ public class CtrlSingleGame : CtrlScene
 	{
 		if(bOpenCardShow)
 		{
-			for(int num=0;num<4;num++)
+			for(int i=0;i<4;i++)
 			{
 				if(	m_pPlayer[nPlayerIndex] != null && 
-					m_pPlayer[nPlayerIndex].m_pOpenCard[num] != null)
+					m_pPlayer[nPlayerIndex].m_pOpenCard[i] != null)
 				{
-					m_pPlayer[nPlayerIndex].m_pOpenCard[num].SetBack(true);
+					m_pPlayer[nPlayerIndex].m_pOpenCard[i].SetBack(true);
 				}
 			}
 		}
 		else
 		{
-			for(int num=0;num<4;num++)
+			for(int i=0;i<4;i++)
 			{
 				if(	m_pPlayer[nPlayerIndex] != null && 
-					m_pPlayer[nPlayerIndex].m_pOpenCard[num] != null )
+					m_pPlayer[nPlayerIndex].m_pOpenCard[i] != null )
 				{
-					m_pPlayer[nPlayerIndex].m_pOpenCard[num].SetBack(false);
+					m_pPlayer[nPlayerIndex].m_pOpenCard[i].SetBack(false);
 				}
 			}
 		}
@@ -940,63 +940,63 @@ public class CtrlSingleGame : CtrlScene
         }
 
 		//상대편 카드 첫번째 temp
-		for(int num=0; num < 2; num++)
+		for(int i=0; i < 2; i++)
 		{
 			if(bset)
 				continue;
 
 			//상대방 패그리기
-			if(m_pPlayer[num].draw() == true)
+			if(m_pPlayer[i].draw() == true)
 			{
-				m_pPlayer[num].draw2();
-				if(m_pPlayer[num].GetPutCard() != null  )
+				m_pPlayer[i].draw2();
+				if(m_pPlayer[i].GetPutCard() != null  )
 				{
 					// Puts that have finished animating are resolved by their previous state: 5 is
 					// a miss, 2 is a card arriving at the centre, and 4 checks for a stuck board.
-					switch(m_pPlayer[num].GetPutCard().m_nPrevState)
+					switch(m_pPlayer[i].GetPutCard().m_nPrevState)
 					{
 					case 5 :
-						bShowXCardAni[m_pPlayer[num].GetPutCard().nCenterPlace] = true;
-						m_pPlayer[num].InitPutCard(true);
+						bShowXCardAni[m_pPlayer[i].GetPutCard().nCenterPlace] = true;
+						m_pPlayer[i].InitPutCard(true);
 						break;
 					case 2 :
 						// The target is checked again on arrival because the other player may have
 						// changed the pile while the card was moving. If it no longer fits, the
 						// put is cancelled with a miss mark and the hand card gets state 6.
-						nCenterPlace = CheckFloor(m_pPlayer[num].GetPutCard().idx ,num);
+						nCenterPlace = CheckFloor(m_pPlayer[i].GetPutCard().idx ,i);
 						if(nCenterPlace == 2)
 						{
-							int nHandCardNum = m_pPlayer[num].GetPutCard().m_nHandCard;
-							bShowXCardAni[m_pPlayer[num].GetPutCard().nCenterPlace] = true;
-							m_pPlayer[num].InitPutCard(true);
-							if(m_pPlayer[num].m_pOpenCard[nHandCardNum] != null)
+							int nHandCardNum = m_pPlayer[i].GetPutCard().m_nHandCard;
+							bShowXCardAni[m_pPlayer[i].GetPutCard().nCenterPlace] = true;
+							m_pPlayer[i].InitPutCard(true);
+							if(m_pPlayer[i].m_pOpenCard[nHandCardNum] != null)
 							{
-								m_pPlayer[num].m_pOpenCard[nHandCardNum].setState(6);
+								m_pPlayer[i].m_pOpenCard[nHandCardNum].setState(6);
 							}
 						}
 						else 
 						{
 							int nOpponent = nCenterPlace;
-							m_pPlayer[num].GetPutCard().SetPos(nCenterCardXpos[nOpponent],nCenterCardYpos[nOpponent],true);
+							m_pPlayer[i].GetPutCard().SetPos(nCenterCardXpos[nOpponent],nCenterCardYpos[nOpponent],true);
 							nCenterPlace = nOpponent;
-							m_pFloor.AddCard(nCenterPlace, new Card (m_pPlayer[num].GetPutCard().nCardNum ,m_pPlayer[num].GetPutCard().m_nXpos ,m_pPlayer[num].GetPutCard().m_nYpos  ,m_pPlayer[num].GetPutCard().bBack, num, m_pPlayer[num].GetPutCard().m_nCardPos, 0));
+							m_pFloor.AddCard(nCenterPlace, new Card (m_pPlayer[i].GetPutCard().nCardNum ,m_pPlayer[i].GetPutCard().m_nXpos ,m_pPlayer[i].GetPutCard().m_nYpos  ,m_pPlayer[i].GetPutCard().bBack, i, m_pPlayer[i].GetPutCard().m_nCardPos, 0));
 
-							int nPutHandCard = m_pPlayer[num].GetPutCard().m_nHandCard;
-							m_pPlayer[num].InitPutCard(true);
-							m_pPlayer[num].InitPutFloorHand(nPutHandCard);
+							int nPutHandCard = m_pPlayer[i].GetPutCard().m_nHandCard;
+							m_pPlayer[i].InitPutCard(true);
+							m_pPlayer[i].InitPutFloorHand(nPutHandCard);
 
-							for(int num2=0; num2 < 2; num2++)
+							for(int j=0; j < 2; j++)
 							{
-								m_pPlayer[num2].ReomveShowCard();
+								m_pPlayer[j].ReomveShowCard();
 							}
 			
-							if(m_pPlayer[num].IsGameOver() && num == 0)
+							if(m_pPlayer[i].IsGameOver() && i == 0)
 							{
 								m_bPushDraw = true;
 							}
 							// The computer refills from its deck automatically, while player 0
 							// refills only by touching the deck (BringDeckCard).
-							if(num == 1 && m_pPlayer[1].m_pCloseCard.Count > 0 && m_pPlayer[1].GetOpenCardCount() < 4)
+							if(i == 1 && m_pPlayer[1].m_pCloseCard.Count > 0 && m_pPlayer[1].GetOpenCardCount() < 4)
 							{													
 								bDeckCardAni[1] = true;
 							}
@@ -1014,7 +1014,7 @@ public class CtrlSingleGame : CtrlScene
 							bFloorCardMoveAni = true;
 							m_pFloor.SetCardState(3);
 						}
-						m_pPlayer[num].InitPutCard(true);
+						m_pPlayer[i].InitPutCard(true);
 						break;
 					default :
 						break;
@@ -1023,7 +1023,7 @@ public class CtrlSingleGame : CtrlScene
 			}
             else
             {
-				m_pPlayer[num].draw2();
+				m_pPlayer[i].draw2();
 			}
 		}
 
@@ -1168,25 +1168,25 @@ public class CtrlSingleGame : CtrlScene
 			}
 		}
 		//넘기기 효과
-		for(int num=0; num < 2; num++)
+		for(int i=0; i < 2; i++)
 		{
-			if(bShowCardAni[num])
+			if(bShowCardAni[i])
 			{
-				if(ShowCard[num] == null)
+				if(ShowCard[i] == null)
 				{
-					ShowCard[num] = new EffectParticle("crab");
-					ShowCard[num].setStartDelay(0.1f);
-					ShowCard[num].setPosition(nCenterCardXpos[num] + 43, nCenterCardYpos[num] + 65);
-					ShowCard[num].play(false);
+					ShowCard[i] = new EffectParticle("crab");
+					ShowCard[i].setStartDelay(0.1f);
+					ShowCard[i].setPosition(nCenterCardXpos[i] + 43, nCenterCardYpos[i] + 65);
+					ShowCard[i].play(false);
 				}
 			}
-			if(ShowCard[num] != null)
+			if(ShowCard[i] != null)
 			{
-				if(!ShowCard[num].isPlay())
+				if(!ShowCard[i].isPlay())
 				{
-					bShowCardAni[num] = false;
-					ShowCard[num].destroy();
-					ShowCard[num] = null;
+					bShowCardAni[i] = false;
+					ShowCard[i].destroy();
+					ShowCard[i] = null;
 					if(IsComputerGameOver())
 					{
 						UnityEngine.Debug.Log("IsComputerGameOver() CALL!!");
@@ -1195,24 +1195,24 @@ public class CtrlSingleGame : CtrlScene
 				}
 			}
 			//X표시 효과
-			if(bShowXCardAni[num])
+			if(bShowXCardAni[i])
 			{
-				if(ShowXCard[num] == null)
+				if(ShowXCard[i] == null)
 				{
 					//소리
 					Ctrl.theSoundMgr.playFX(8);
-					ShowXCard[num] = new EffectParticle("miss");
-					ShowXCard[num].setPosition(nCenterCardXpos[num] + 43, nCenterCardYpos[num] + 65);
-					ShowXCard[num].play(false);
+					ShowXCard[i] = new EffectParticle("miss");
+					ShowXCard[i].setPosition(nCenterCardXpos[i] + 43, nCenterCardYpos[i] + 65);
+					ShowXCard[i].play(false);
 				}
 			}
-			if(ShowXCard[num] != null)
+			if(ShowXCard[i] != null)
 			{
-				if(!ShowXCard[num].isPlay())
+				if(!ShowXCard[i].isPlay())
 				{
-					bShowXCardAni[num] = false;
-					ShowXCard[num].destroy();
-					ShowXCard[num] = null;
+					bShowXCardAni[i] = false;
+					ShowXCard[i].destroy();
+					ShowXCard[i] = null;
 				}
 			}
 		}
@@ -1223,19 +1223,19 @@ public class CtrlSingleGame : CtrlScene
 			{
 				// The rearrangement effect replaces any pending put and miss effects on both
 				// piles.
-				for(int num=0; num < 2; num++)
+				for(int i=0; i < 2; i++)
 				{
-					if(ShowCard[num] != null)
+					if(ShowCard[i] != null)
 					{
-						bShowCardAni[num] = false;
-						ShowCard[num].destroy();
-						ShowCard[num] = null;
+						bShowCardAni[i] = false;
+						ShowCard[i].destroy();
+						ShowCard[i] = null;
 					}
-					if(ShowXCard[num] != null)
+					if(ShowXCard[i] != null)
 					{
-						bShowXCardAni[num] = false;
-						ShowXCard[num].destroy();
-						ShowXCard[num] = null;
+						bShowXCardAni[i] = false;
+						ShowXCard[i].destroy();
+						ShowXCard[i] = null;
 					}
 				}
 				FloorCardMoveEff = new EffectParticle("no_card");
@@ -1299,50 +1299,50 @@ public class CtrlSingleGame : CtrlScene
 	//두명의 플레이어의 덱카드가 이미지도 변경하고 처리함.
 	void DeckCardProcessDraw()
 	{
-		for(int num=0; num < 2; num++)
+		for(int i=0; i < 2; i++)
 		{
-			if(bDeckCardAni[num])
+			if(bDeckCardAni[i])
 			{
-				if(DeckCard[num] == null)
+				if(DeckCard[i] == null)
 				{
-					if(num ==0)
+					if(i ==0)
                     {
-						DeckCard[num] = new EffectParticle("my_deck_ani");
+						DeckCard[i] = new EffectParticle("my_deck_ani");
 					}
 					else
                     {
-						DeckCard[num] = new EffectParticle("other_deck_ani");
+						DeckCard[i] = new EffectParticle("other_deck_ani");
 					}
 				}
-				DeckCard[num].play(false);
+				DeckCard[i].play(false);
 			}
-			if(DeckCard[num] != null)
+			if(DeckCard[i] != null)
 			{
 				// Both branches do the same thing. ChangeOpenCard runs once, on the frame the
 				// animation starts, while the effect object is destroyed only after it stops
 				// playing.
-				if(num ==1)
+				if(i ==1)
 				{
-					if(bDeckCardAni[num])
+					if(bDeckCardAni[i])
 					{
 						//애니메이션에 따라 실행0되는 부분
-						bDeckCardAni[num] = false;
+						bDeckCardAni[i] = false;
 						//덱카드 개수체크 후 덱카드 가져오기(*순서도 중요*)
-						m_pPlayer[num].ChangeOpenCard();
+						m_pPlayer[i].ChangeOpenCard();
 					}
 				}
 				else
 					//애니메이션에 따라 실행0되는 부분
-					if(bDeckCardAni[num])
+					if(bDeckCardAni[i])
 				{
-					bDeckCardAni[num] = false;
+					bDeckCardAni[i] = false;
 					//덱카드 개수체크 후 덱카드 가져오기(*순서도 중요*)
-					m_pPlayer[num].ChangeOpenCard();
+					m_pPlayer[i].ChangeOpenCard();
 				}
-				if(!DeckCard[num].isPlay())
+				if(!DeckCard[i].isPlay())
 				{
-					DeckCard[num].destroy();
-					DeckCard[num] = null;
+					DeckCard[i].destroy();
+					DeckCard[i] = null;
 				}
 			}
 		}
@@ -1487,9 +1487,9 @@ public class CtrlSingleGame : CtrlScene
 		}
 		// Once either player is game over, the empty-pile restriction is lifted and the general
 		// rules below apply instead.
-		for(int num=0; num < 2; num++)
+		for(int i=0; i < 2; i++)
 		{
-			if(m_pPlayer[num] != null && m_pPlayer[num].IsGameOver() == true)
+			if(m_pPlayer[i] != null && m_pPlayer[i].IsGameOver() == true)
 			{
 				bLastLoser = false;
 			}
@@ -1518,20 +1518,20 @@ public class CtrlSingleGame : CtrlScene
 				return nCenterPlace;
 			}
 			//게임이 끝나지 않은 바닥에 비어 있으면
-			for(int num3=0; num3 < 2; num3++)//넣을 필요는 없지만 앞뒤로 방어차원에서 명시
+			for(int k=0; k < 2; k++)//넣을 필요는 없지만 앞뒤로 방어차원에서 명시
 			{
-				if(m_pFloor.GetCardNumber(num3) == 0)
+				if(m_pFloor.GetCardNumber(k) == 0)
 				{
-					nCenterPlace = num3;
+					nCenterPlace = k;
 					return nCenterPlace;
 				}
 			}
 				//내 카드와 바닥카드가 맞는지?
-				for(int num3=0; num3 < 2; num3++)//넣을 필요는 없지만 앞뒤로 방어차원에서 명시
+				for(int k=0; k < 2; k++)//넣을 필요는 없지만 앞뒤로 방어차원에서 명시
 				{
-					if(CheckCard(m_pFloor.GetCardNumber(num3), nCardNum))
+					if(CheckCard(m_pFloor.GetCardNumber(k), nCardNum))
 					{
-						nCenterPlace = num3;
+						nCenterPlace = k;
 						return nCenterPlace;
 					}
 				}
@@ -1545,33 +1545,33 @@ public class CtrlSingleGame : CtrlScene
     {
         // The computer plays the first open slot, in order 0..3, that fits a pile. A return ends
         // its turn after a single card, and it never touches an unplayable card.
-        for (int num2 = 0; num2 < 4; num2++)
+        for (int j = 0; j < 4; j++)
         {
             if (m_pPlayer[1] != null)
             {
-				if (m_pPlayer[1].m_pOpenCard[num2] != null) 
+				if (m_pPlayer[1].m_pOpenCard[j] != null) 
 				{
 					{
-						int nCenterPlace = CheckFloor(m_pPlayer[1].m_pOpenCard[num2].idx, 1);
+						int nCenterPlace = CheckFloor(m_pPlayer[1].m_pOpenCard[j].idx, 1);
 						switch(nCenterPlace)
 						{
 						case 0 :
-							m_pPlayer[1].SetPutCard(num2);
+							m_pPlayer[1].SetPutCard(j);
 
 							m_pPlayer[1].GetPutCard().setCenterPlace(nCenterPlace);
-							m_pPlayer[1].m_pOpenCard[num2].setCenterPlace(nCenterPlace);
-							m_pPlayer[1].m_pOpenCard[num2].setState(2);
+							m_pPlayer[1].m_pOpenCard[j].setCenterPlace(nCenterPlace);
+							m_pPlayer[1].m_pOpenCard[j].setState(2);
 
 							//쓰러질때 이펙트 처리...
 							bShowCardAni[nCenterPlace] = true;
 							
 							return;
 						case 1 :
-							m_pPlayer[1].SetPutCard(num2);
+							m_pPlayer[1].SetPutCard(j);
 
 							m_pPlayer[1].GetPutCard().setCenterPlace(nCenterPlace);
-							m_pPlayer[1].m_pOpenCard[num2].setCenterPlace(nCenterPlace);
-							m_pPlayer[1].m_pOpenCard[num2].setState(2);
+							m_pPlayer[1].m_pOpenCard[j].setCenterPlace(nCenterPlace);
+							m_pPlayer[1].m_pOpenCard[j].setState(2);
 
 							//쓰러질때 이펙트 처리...
 							bShowCardAni[nCenterPlace] = true;
@@ -1596,37 +1596,37 @@ public class CtrlSingleGame : CtrlScene
 		if(PacketSyncInfo.getInstance.IsCardMiss() == true)
 		   return true;
 
-		for(int num2=0;num2 < 4;num2++)
+		for(int j=0;j < 4;j++)
 		{
-			if(m_pPlayer[0] != null && m_pPlayer[0].m_pOpenCard[num2] != null && m_pPlayer[0].m_pOpenCard[num2].IsTouch(px, py))
+			if(m_pPlayer[0] != null && m_pPlayer[0].m_pOpenCard[j] != null && m_pPlayer[0].m_pOpenCard[j].IsTouch(px, py))
 			{
-				m_TutorialTime[num2]=0;
-				m_bTutorialDraw[num2] = false;
-				if (Tutorialimg[num2] != null)
+				m_TutorialTime[j]=0;
+				m_bTutorialDraw[j] = false;
+				if (Tutorialimg[j] != null)
 				{
-					Tutorialimg[num2].destroy();
-					Tutorialimg[num2] = null;
+					Tutorialimg[j].destroy();
+					Tutorialimg[j] = null;
 				}
-				int nCenterPlace = CheckFloor(m_pPlayer[0].m_pOpenCard[num2].idx, 0);
+				int nCenterPlace = CheckFloor(m_pPlayer[0].m_pOpenCard[j].idx, 0);
 				switch(nCenterPlace)
 				{
 				case 0 :
-					m_pPlayer[0].SetPutCard(num2);
+					m_pPlayer[0].SetPutCard(j);
 
 					m_pPlayer[0].GetPutCard().setCenterPlace(nCenterPlace);
-					m_pPlayer[0].m_pOpenCard[num2].setCenterPlace(nCenterPlace);
-					m_pPlayer[0].m_pOpenCard[num2].setState(2);
+					m_pPlayer[0].m_pOpenCard[j].setCenterPlace(nCenterPlace);
+					m_pPlayer[0].m_pOpenCard[j].setState(2);
 
 					//쓰러질때 이펙트 처리...
 					bShowCardAni[nCenterPlace] = true;
 		
 					break;
 				case 1 :
-					m_pPlayer[0].SetPutCard(num2);
+					m_pPlayer[0].SetPutCard(j);
 
 					m_pPlayer[0].GetPutCard().setCenterPlace(nCenterPlace);
-					m_pPlayer[0].m_pOpenCard[num2].setCenterPlace(nCenterPlace);
-					m_pPlayer[0].m_pOpenCard[num2].setState(2);
+					m_pPlayer[0].m_pOpenCard[j].setCenterPlace(nCenterPlace);
+					m_pPlayer[0].m_pOpenCard[j].setState(2);
 
 					//쓰러질때 이펙트 처리...
 					bShowCardAni[nCenterPlace] = true;
@@ -1638,12 +1638,12 @@ public class CtrlSingleGame : CtrlScene
 									
 					PacketSyncInfo.getInstance.SetCardMiss(true);
 					
-					m_pPlayer[0].SetPutCard(num2);
+					m_pPlayer[0].SetPutCard(j);
 					
 					int nNextValue;
 					// On a miss, the card's setState(5) return value is stored as the put's centre
 					// place, which later picks the pile for the X effect.
-					nNextValue = m_pPlayer[0].m_pOpenCard[num2].setState(5);
+					nNextValue = m_pPlayer[0].m_pOpenCard[j].setState(5);
 					m_pPlayer[0].GetPutCard().setCenterPlace(nNextValue);
 					break;
 				default :
