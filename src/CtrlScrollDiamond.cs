@@ -15,10 +15,10 @@ public class CtrlScrollDiamond : Ctrl
 	private int m_nHeight;
 	private int m_nPressYpos;
 	/// <summary>
-	/// Stake amounts in ascending order; the selected amount is nBattingValue[m_nBettingIndex - 1],
+	/// Stake amounts in ascending order; the selected amount is nBettingValue[m_nBettingIndex - 1],
 	/// so index 1 shows 0.
 	/// </summary>
-	public int[] nBattingValue = new int[]
+	public int[] nBettingValue = new int[]
 	{
 		0,
 		10,
@@ -61,7 +61,7 @@ public class CtrlScrollDiamond : Ctrl
 		{
 			// Compares against the amount the next index would select, e.g. index 2 needs at least
 			// 10 diamonds to move to 100.
-			if (MainApp.getInstance.nDiamondCount >= this.nBattingValue[this.m_nBettingIndex])
+			if (MainApp.getInstance.nDiamondCount >= this.nBettingValue[this.m_nBettingIndex])
 			{
 				this.m_nBettingIndex++;
 			}
@@ -77,7 +77,7 @@ public class CtrlScrollDiamond : Ctrl
 	}
 	public void DecrementBetting()
 	{
-		// Index 1 is the lowest valid stake; 0 would read nBattingValue[-1] when painting.
+		// Index 1 is the lowest valid stake; 0 would read nBettingValue[-1] when painting.
 		if (this.m_nBettingIndex > 1)
 		{
 			this.m_nBettingIndex--;
@@ -89,15 +89,15 @@ public class CtrlScrollDiamond : Ctrl
 	public void InitMaxBettingIndex()
 	{
 		long diamondCount = MainApp.getInstance.getDiamondCount();
-		int num = 0;
-		for (int i = 0; i < this.nBattingValue.Length; i++)
+		int nCount = 0;
+		for (int i = 0; i < this.nBettingValue.Length; i++)
 		{
-			if ((long)this.nBattingValue[i] <= diamondCount)
+			if (this.nBettingValue[i] <= diamondCount)
 			{
-				num++;
+				nCount++;
 			}
 		}
-		this.m_nMaxBettingIndex = num;
+		this.m_nMaxBettingIndex = nCount;
 	}
 	public override void release()
 	{
@@ -137,19 +137,19 @@ public class CtrlScrollDiamond : Ctrl
 			this.diamondbox.setScale(1f);
 			this.diamondbox.draw(461f, 498f);
 		}
-		this.bg.draw((float)(this.m_nXpos + 39 - 4), (float)(this.m_nYpos + 16 + this.yCursor));
+		this.bg.draw(this.m_nXpos + 39 - 4, this.m_nYpos + 16 + this.yCursor);
 		// Nudges the number's x by stake width: 0 at +58, 10 and 100 at +54, 1000 and 5000 at +50.
 		if (this.m_nBettingIndex == 1)
 		{
-			this.numDiamond.draw(this.nBattingValue[this.m_nBettingIndex - 1], this.m_nXpos + 58, this.m_nYpos + 64 + this.yCursor, exPlane.Anchor.TopCenter);
+			this.numDiamond.draw(this.nBettingValue[this.m_nBettingIndex - 1], this.m_nXpos + 58, this.m_nYpos + 64 + this.yCursor, exPlane.Anchor.TopCenter);
 		}
 		else if (this.m_nBettingIndex > 3)
 		{
-			this.numDiamond.draw(this.nBattingValue[this.m_nBettingIndex - 1], this.m_nXpos + 50, this.m_nYpos + 64 + this.yCursor, exPlane.Anchor.TopCenter);
+			this.numDiamond.draw(this.nBettingValue[this.m_nBettingIndex - 1], this.m_nXpos + 50, this.m_nYpos + 64 + this.yCursor, exPlane.Anchor.TopCenter);
 		}
 		else
 		{
-			this.numDiamond.draw(this.nBattingValue[this.m_nBettingIndex - 1], this.m_nXpos + 54, this.m_nYpos + 64 + this.yCursor, exPlane.Anchor.TopCenter);
+			this.numDiamond.draw(this.nBettingValue[this.m_nBettingIndex - 1], this.m_nXpos + 54, this.m_nYpos + 64 + this.yCursor, exPlane.Anchor.TopCenter);
 		}
 	}
 	public bool inRect(int px, int py)
@@ -182,7 +182,7 @@ public class CtrlScrollDiamond : Ctrl
 	}
 	public override bool onDragged(int px, int py)
 	{
-		if ((object)CtrlScene.selectedCtrl == (object)this)
+		if (CtrlScene.selectedCtrl == this)
 		{
 			this.adjustRate(py);
 		}
@@ -190,7 +190,7 @@ public class CtrlScrollDiamond : Ctrl
 	}
 	public override bool onReleased(int px, int py)
 	{
-		if (CtrlScene.lockedNotification != null || (object)CtrlScene.selectedCtrl != (object)this)
+		if (CtrlScene.lockedNotification != null || CtrlScene.selectedCtrl != this)
 		{
 			return false;
 		}

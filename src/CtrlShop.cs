@@ -18,28 +18,28 @@ public class CtrlShop : CtrlScene
 	public override void prepare()
 	{
 		this.setBounds(0, 0, GameManager.ASW, GameManager.ASH);
-		int num = 0;
-		int num2 = 242;
-		int num3 = 126;
+		int idx = 0;
+		int nXOffset = 242;
+		int nXGap = 126;
 		// Buttons sit 126 apart starting 242 left of centre: x = cx - 242, -116, +10, +136.
-		CtrlButton ctrlButton = new CtrlButton(GameManager.cx - num2 + num * num3, GameManager.cy - 90, new Image2D(4, "cash_10", true));
-		ctrlButton.setNotify(new CtrlNotify(this, 10 + num));
-		this.addChild(ctrlButton);
-		num++;
-		CtrlButton ctrlButton2 = new CtrlButton(GameManager.cx - num2 + num * num3, GameManager.cy - 90, new Image2D(4, "cash_50", true));
-		ctrlButton2.setNotify(new CtrlNotify(this, 10 + num));
-		this.addChild(ctrlButton2);
-		num++;
-		CtrlButton ctrlButton3 = new CtrlButton(GameManager.cx - num2 + num * num3, GameManager.cy - 90, new Image2D(4, "cash_100", true));
-		ctrlButton3.setNotify(new CtrlNotify(this, 10 + num));
-		this.addChild(ctrlButton3);
-		num++;
-		CtrlButton ctrlButton4 = new CtrlButton(GameManager.cx - num2 + num * num3, GameManager.cy - 90, new Image2D(4, "cash_500", true));
-		ctrlButton4.setNotify(new CtrlNotify(this, 10 + num));
-		this.addChild(ctrlButton4);
-		CtrlButton child = new CtrlButton(GameManager.cx + 230, GameManager.cy - 164, new Image2D(4, "x", true));
-		child.setNotify(new CtrlNotify(this, 999));
-		this.addChild(child);
+		CtrlButton btnCash10 = new CtrlButton(GameManager.cx - nXOffset + idx * nXGap, GameManager.cy - 90, new Image2D(4, "cash_10", true));
+		btnCash10.setNotify(new CtrlNotify(this, 10 + idx));
+		this.addChild(btnCash10);
+		idx++;
+		CtrlButton btnCash50 = new CtrlButton(GameManager.cx - nXOffset + idx * nXGap, GameManager.cy - 90, new Image2D(4, "cash_50", true));
+		btnCash50.setNotify(new CtrlNotify(this, 10 + idx));
+		this.addChild(btnCash50);
+		idx++;
+		CtrlButton btnCash100 = new CtrlButton(GameManager.cx - nXOffset + idx * nXGap, GameManager.cy - 90, new Image2D(4, "cash_100", true));
+		btnCash100.setNotify(new CtrlNotify(this, 10 + idx));
+		this.addChild(btnCash100);
+		idx++;
+		CtrlButton btnCash500 = new CtrlButton(GameManager.cx - nXOffset + idx * nXGap, GameManager.cy - 90, new Image2D(4, "cash_500", true));
+		btnCash500.setNotify(new CtrlNotify(this, 10 + idx));
+		this.addChild(btnCash500);
+		CtrlButton btnClose = new CtrlButton(GameManager.cx + 230, GameManager.cy - 164, new Image2D(4, "x", true));
+		btnClose.setNotify(new CtrlNotify(this, 999));
+		this.addChild(btnClose);
 		Ctrl.theSoundMgr.playFX(9);
 	}
 	public override void release()
@@ -51,9 +51,9 @@ public class CtrlShop : CtrlScene
 	public override void onPaint()
 	{
 		Graphics2D.setColor(2147483648u);
-		Graphics2D.fillRect(0f, 0f, (float)GameManager.ASW, (float)GameManager.ASH);
-		this.ci.draw(4, "back", (float)GameManager.cx, (float)GameManager.cy, exPlane.Anchor.MidCenter, true);
-		this.ci.draw(4, "spade-shop", (float)GameManager.cx, (float)(GameManager.cy - 144), exPlane.Anchor.MidCenter, true);
+		Graphics2D.fillRect(0f, 0f, GameManager.ASW, GameManager.ASH);
+		this.ci.draw(4, "back", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, true);
+		this.ci.draw(4, "spade-shop", GameManager.cx, GameManager.cy - 144, exPlane.Anchor.MidCenter, true);
 		base.onPaint();
 		// Runs after children paint so a notification raised this frame switches scene on the same
 		// frame.
@@ -72,7 +72,7 @@ public class CtrlShop : CtrlScene
 			// Closing covers the screen with a fill at the image depth before the scene changes.
 			Graphics2D.setZ(Image2D.depth);
 			Graphics2D.setColor(0u);
-			Graphics2D.fillRect(0f, 0f, (float)GameManager.ASW, (float)GameManager.ASH);
+			Graphics2D.fillRect(0f, 0f, GameManager.ASW, GameManager.ASH);
 		}
 		// The notification id is used directly as the next scene number.
 		MainApp.getInstance.nScene = this.nNotificationID;

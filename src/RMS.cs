@@ -132,12 +132,12 @@ public class RMS
 			rnd = new System.Random((int)otpSeed);
             rnd.NextBytes(otp);
             int length = cipherKey.Length;
-            int num = 0;
+            int nOtpIndex = 0;
             for (int i = 0; i < iobuffer.Length; i++)
             {
                 byte b = iobuffer[i];
-                num += cipherKey[i % length];
-                b -= otp[num & 255];
+                nOtpIndex += cipherKey[i % length];
+                b -= otp[nOtpIndex & 255];
                 iobuffer[i] = b;
             }
         }
@@ -150,12 +150,12 @@ public class RMS
 			rnd = new System.Random((int)otpSeed);
             rnd.NextBytes(otp);
             int length = cipherKey.Length;
-            int num = 0;
+            int nOtpIndex = 0;
             for (int i = 0; i < iobuffer.Length; i++)
             {
                 byte b = iobuffer[i];
-                num += cipherKey[i % length];
-                b += otp[num & 255];
+                nOtpIndex += cipherKey[i % length];
+                b += otp[nOtpIndex & 255];
                 iobuffer[i] = b;
             }
         }

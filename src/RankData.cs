@@ -70,25 +70,24 @@ public class RankData
 		{
 			return 0L;
 		}
-		int num = 0;
+		int i = 0;
 		int length = strText.Length;
 		char c = '0';
-		long num2 = 0L;
-		num = 0;
-		while (num < length)
+		long nValue = 0L;
+		while (i < length)
 		{
-			c = strText[num];
+			c = strText[i];
 			if (c >= '0' && c <= '9')
 			{
-				num2 *= 10L;
-				num2 += (long)(c - '0');
+				nValue *= 10L;
+				nValue += c - '0';
 			}
 			else
 			{
 				break;
 			}
-			num++;
+			i++;
 		}
-		return num2;
+		return nValue;
 	}
 }
