@@ -196,11 +196,11 @@ public class Card
 					imgBihind = null;
 				}
 				break;
-			case 2 : Ctrl.theSoundMgr.playFX(5); break;	
+			case 2 : Ctrl.theSoundMgr.playFX(SoundManager.SND_CARDDEAL); break;	
 			case 5 : break;
 			case 6 : break;
 			case 3 : break;
-			case 4 : Ctrl.theSoundMgr.playFX(6); break;	
+			case 4 : Ctrl.theSoundMgr.playFX(SoundManager.SND_CARDGET); break;	
 			default : break;
 		}
 		return nCenterPlace;

@@ -18,7 +18,7 @@ public class CtrlButton : Ctrl
     int nBlink;
 
     int m_nTag = 0;
-    int snd = 3;
+    int snd = SoundManager.SND_BUTTON;
     public bool m_bEnable = true;
 
     /// <summary>

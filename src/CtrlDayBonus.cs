@@ -208,7 +208,7 @@ public class CtrlDayBonus : CtrlScene
         numDiaValue2 = new NumberSprite(19, -1, 4);
         numDiaValue3 = new NumberSprite(19, -1, 4);
 
-        theSoundMgr.playFX(9);
+        theSoundMgr.playFX(SoundManager.SND_POPUP);
     }
 
     /// <summary>
@@ -406,7 +406,7 @@ public class CtrlDayBonus : CtrlScene
                     {
                         SlotEff = new EffectParticle("jack_pot");
                         SlotEff.play(false);
-                        theSoundMgr.playFX(14);
+                        theSoundMgr.playFX(SoundManager.SND_SLOT_JACKPOT);
                     }
                 }
 
@@ -488,7 +488,7 @@ public class CtrlDayBonus : CtrlScene
                 nNotificationID = 1;
 
                 m_bSlotStart = true;
-                theSoundMgr.playFX(13);
+                theSoundMgr.playFX(SoundManager.SND_SLOT_MACHINE);
             }
 
         }

@@ -234,7 +234,7 @@ public class CtrlGameInMenu : CtrlScene
         // The disconnect wait starts counting from zero each time the menu opens.
         PacketSyncInfo.getInstance.InitWaitTime();
 
-        theSoundMgr.playFX(9);
+        theSoundMgr.playFX(SoundManager.SND_POPUP);
     }
 
     public override void release()

@@ -92,7 +92,7 @@ public class CtrlIDInput : CtrlScene
 			MainApp.getInstance.imgPopupMyPhoto = null;
 		}
 
-    Ctrl.theSoundMgr.playFX( 9 );
+    Ctrl.theSoundMgr.playFX( SoundManager.SND_POPUP );
     
 	}
 

@@ -2190,7 +2190,7 @@ for (int i = 0 ; i < 2 ; i++) {
 				bShowXCardAni[i] = false;
 				if(ShowXCard[i] == null)
 				{
-					Ctrl.theSoundMgr.playFX( 8 );
+					Ctrl.theSoundMgr.playFX( SoundManager.SND_MISS );
 					
 					ShowXCard[i] = new EffectParticle("miss");
 					ShowXCard[i].setPosition(nCenterCardXpos[i] + 43, nCenterCardYpos[i] + 65);
@@ -2277,7 +2277,7 @@ for (int i = 0 ; i < 2 ; i++) {
 				bMissAni = false;
 				if(MissEff == null)
 				{
-					Ctrl.theSoundMgr.playFX( 8 );
+					Ctrl.theSoundMgr.playFX( SoundManager.SND_MISS );
 					
 					MissEff = new EffectParticle("miss");
 					MissEff.play(false);
@@ -2347,7 +2347,7 @@ for (int i = 0 ; i < 2 ; i++) {
 
 			if(ReadyStartEff == null)
 			{
-				Ctrl.theSoundMgr.playFX( 10 );
+				Ctrl.theSoundMgr.playFX( SoundManager.SND_START );
 
 				ReadyStartEff = new EffectParticle("ready_start");
 				ReadyStartEff.play(false);
@@ -2373,7 +2373,7 @@ for (int i = 0 ; i < 2 ; i++) {
 
 			if(ReadyStartEff == null)
 			{
-				Ctrl.theSoundMgr.playFX( 15 );
+				Ctrl.theSoundMgr.playFX( SoundManager.SND_START2 );
 
 				ReadyStartEff = new EffectParticle("ready_start2");
 				ReadyStartEff.play(false);
@@ -2640,7 +2640,7 @@ for (int i = 0 ; i < 2 ; i++) {
 	{
         Debug.Log("OnFloorAddCard Call!!");
 
-		Ctrl.theSoundMgr.playFX( 4 );
+		Ctrl.theSoundMgr.playFX( SoundManager.SND_CARDCHANGE );
 		bFloorCardMoveAni = true;
 		m_pFloor.SetCardState( 3 );
 	}

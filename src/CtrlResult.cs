@@ -306,12 +306,12 @@ public class CtrlResult : CtrlScene {
 			bWinAni			= true;
 			// The win sound is skipped when a level up or clear effect will play its own sound.
 			if (bLevelUpAni == false && bStageClearAni == false)
-				Ctrl.theSoundMgr.playFX(11);
+				Ctrl.theSoundMgr.playFX(SoundManager.SND_WIN);
 		} else {
 			popup_result	= new Image2D(4, "lose", true);
 			popup_result.setZ(1f);
 			bWinAni			= false;
-			Ctrl.theSoundMgr.playFX(7);
+			Ctrl.theSoundMgr.playFX(SoundManager.SND_LOSE);
 		}
 	}
 	
@@ -402,7 +402,7 @@ public class CtrlResult : CtrlScene {
 		}
 
 		if (bStageClearAni == true && StageClearEff == null) {
-			Ctrl.theSoundMgr.playFX(16);
+			Ctrl.theSoundMgr.playFX(SoundManager.SND_CLEAR);
 			StageClearEff = new EffectParticle("stage_clear");
 			StageClearEff.play(false);
 		}
@@ -416,7 +416,7 @@ public class CtrlResult : CtrlScene {
 		}
 		
 		if (bLevelUpAni == true && LevelUpEff == null) {
-			Ctrl.theSoundMgr.playFX(16);
+			Ctrl.theSoundMgr.playFX(SoundManager.SND_CLEAR);
 			LevelUpEff = new EffectParticle("level_up");
 			LevelUpEff.play(false);
 		}

@@ -40,7 +40,7 @@ public class CtrlShop : CtrlScene
 		CtrlButton btnClose = new CtrlButton(GameManager.cx + 230, GameManager.cy - 164, new Image2D(4, "x", true));
 		btnClose.setNotify(new CtrlNotify(this, 999));
 		this.addChild(btnClose);
-		Ctrl.theSoundMgr.playFX(9);
+		Ctrl.theSoundMgr.playFX(SoundManager.SND_POPUP);
 	}
 	public override void release()
 	{

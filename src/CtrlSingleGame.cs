@@ -741,7 +741,7 @@ public class CtrlSingleGame : CtrlScene
 		// Reached only when no open card of either player fits either pile. The caller then starts
 		// the no-card effect and sets floor state 3.
 		bCorrect = true;
-		Ctrl.theSoundMgr.playFX(4);
+		Ctrl.theSoundMgr.playFX(SoundManager.SND_CARDCHANGE);
 		return bCorrect;
 	}
 	//바닥에 들어갈 카드
@@ -1200,7 +1200,7 @@ public class CtrlSingleGame : CtrlScene
 				if(ShowXCard[i] == null)
 				{
 					//소리
-					Ctrl.theSoundMgr.playFX(8);
+					Ctrl.theSoundMgr.playFX(SoundManager.SND_MISS);
 					ShowXCard[i] = new EffectParticle("miss");
 					ShowXCard[i].setPosition(nCenterCardXpos[i] + 43, nCenterCardYpos[i] + 65);
 					ShowXCard[i].play(false);
@@ -1275,7 +1275,7 @@ public class CtrlSingleGame : CtrlScene
 			if(MissEff == null)
 			{
 				//소리
-				Ctrl.theSoundMgr.playFX(8);
+				Ctrl.theSoundMgr.playFX(SoundManager.SND_MISS);
 				MissEff = new EffectParticle("miss");
 				MissEff.play(false);
 			}
@@ -1397,7 +1397,7 @@ public class CtrlSingleGame : CtrlScene
 				}				
 				if(ReadyStartEff == null)
 				{
-					Ctrl.theSoundMgr.playFX(10);//소리
+					Ctrl.theSoundMgr.playFX(SoundManager.SND_START);//소리
 					ReadyStartEff = new EffectParticle("ready_start");
 					ReadyStartEff.play(false);
 				}
@@ -1417,7 +1417,7 @@ public class CtrlSingleGame : CtrlScene
 		{
 			if(ReadyStartEff == null)
 			{
-				Ctrl.theSoundMgr.playFX(15);//소리
+				Ctrl.theSoundMgr.playFX(SoundManager.SND_START2);//소리
 				ReadyStartEff = new EffectParticle("ready_start2");
 				ReadyStartEff.play(false);
 			}

@@ -17,7 +17,7 @@ public class CtrlStageSelect : CtrlScene {
 		CtrlButton close = new CtrlButton(GameManager.cx + 230, GameManager.cy - 164, new Image2D(4, "x", true));
 		close.setNotify(new CtrlNotify(this, 999));
 		addChild(close);
-		Ctrl.theSoundMgr.playFX(9);
+		Ctrl.theSoundMgr.playFX(SoundManager.SND_POPUP);
 	}
 
 	public override void release() {

@@ -1744,7 +1744,7 @@ public class MainApp : MainBase
 					introclipimg	= new Image2D(1, "intro_0", true);
 					nClipCount = (int)(introclipimg.getHeight());
 					
-					Ctrl.theSoundMgr.playBG(0);
+					Ctrl.theSoundMgr.playBG(SoundManager.SND_TITLE);
 				} break;
 			case 1 : 
 						Graphics2D.drawCacheImage(1, "intro_1", 770, 390);
@@ -1887,7 +1887,7 @@ public class MainApp : MainBase
 					nScene = 1;
 					if(ctrlNetworkGame != null && ctrlNetworkGame.IsGameOverCheck())
 					{
-						Ctrl.theSoundMgr.playFX(2);
+						Ctrl.theSoundMgr.playFX(SoundManager.SND_BELL);
 						
 						if (PacketSyncInfo.getInstance.IsAiMode()) {
 							if (!ctrlNetworkGame.m_bResultPopup) {
@@ -2087,7 +2087,7 @@ public class MainApp : MainBase
 			case 10 : 
 					if(null != ctrlSingleGame && ctrlSingleGame.IsGameOverCheck())
 					{
-						Ctrl.theSoundMgr.playFX(2);
+						Ctrl.theSoundMgr.playFX(SoundManager.SND_BELL);
 
 						ctrlSingleGame.m_bMyWin = true;
 						
@@ -2187,7 +2187,7 @@ public class MainApp : MainBase
 								MainJob.Enqueue(JOB.IDLE_1SEC);  MainJob.Enqueue(JOB.CONNECT_FAIL);
 							}
 						}
-						Ctrl.theSoundMgr.playBG(0);
+						Ctrl.theSoundMgr.playBG(SoundManager.SND_TITLE);
 						getInstance.ReleaseOtherPhoto();
 						
 						if(imgMyPhotoTexture2D != null && imgMyPhoto == null) {setMyPhoto(null, 144, 148);}
