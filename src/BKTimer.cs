@@ -132,7 +132,7 @@ public class BKTimer {
     if (timer == null)
       return (int)(getTick() / delay % (max-min+1) + min);
     else
-      return (int)(timer.getInterval() / delay % (max-min+1) + min);
+      return timer.getInterval() / delay % (max-min+1) + min;
   }
   // 최소-최대값 지정과 지연을 설정해서 중간 값 반환(Thread.sleep 대위..)
   public static int getFrameLoop(int min, int max, int delay) {
@@ -143,13 +143,13 @@ public class BKTimer {
     if (timer == null)
       min = (int)(getTick() / delay % ((max-min)*2) + min);
     else
-      min = (int)(timer.getInterval() / delay % ((max-min)*2) + min);
+      min = timer.getInterval() / delay % ((max-min)*2) + min;
 
     // Folds the 2*(max-min) cycle back down, e.g. min 0 max 3 gives 0,1,2,3,2,1 and repeats.
     if (min > max)
-      return (int)(max-min+max);
+      return max-min+max;
     else
-      return (int)min;
+      return min;
   }
 
 	// 타이머 간격 반환

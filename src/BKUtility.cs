@@ -253,7 +253,7 @@ public class BKUtility
 		int nTotalOffSet = nEndXpos - nStartXpos;
 
 		//나누기 2하면 카운팅
-		float nDivideOffSet = (float) nTotalOffSet / (float) (nMaxCount-1);
+		float nDivideOffSet = (float) nTotalOffSet / (nMaxCount-1);
 
 		//계산값 받을 변수
 		int nMoveCount = 0;
@@ -287,7 +287,7 @@ public class BKUtility
 		int nTotalOffSet = nEndYpos - nStartYpos;
 
 		//나누기 2하면 카운팅
-		float nDivideOffSet = (float) nTotalOffSet / (float) (nMaxCount-1);
+		float nDivideOffSet = (float) nTotalOffSet / (nMaxCount-1);
 
 		//계산값 받을 변수
 		int nMoveCount = 0;

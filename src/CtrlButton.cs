@@ -277,7 +277,7 @@ public class CtrlButton : Ctrl
         }
 
         bHighlight = false;
-        if (!bDisable && (Ctrl)CtrlScene.selectedCtrl == this && inBound(px, py))
+        if (!bDisable && CtrlScene.selectedCtrl == this && inBound(px, py))
         {
             if (notification != null)
             {

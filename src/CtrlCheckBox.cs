@@ -57,7 +57,7 @@ public class CtrlCheckBox : CtrlButton
     public override bool onReleased(int px, int py)
     {
         bHighlight = false;
-        if (!bDisable && (Ctrl)CtrlScene.selectedCtrl == this && inBound(px, py))
+        if (!bDisable && CtrlScene.selectedCtrl == this && inBound(px, py))
         {
             // Toggles on release and sends no notification and plays no sound.
             bChecked = !bChecked;

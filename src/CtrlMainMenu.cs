@@ -161,7 +161,7 @@ public class CtrlMainMenu : CtrlScene
 		{
 			bettingDiamond           = new Image2D(2, "diamond", true);
 			
-			CtrlScrollDiamond 		 ctrl_diamond = new CtrlScrollDiamond(bettingDiamond, DF_DIAMOND_SCROLL_XPOS, DF_DIAMOND_SCROLL_YPOS, (int)DF_DIAMOND_SCROLL_WIDTH, MAX_RANK);
+			CtrlScrollDiamond 		 ctrl_diamond = new CtrlScrollDiamond(bettingDiamond, DF_DIAMOND_SCROLL_XPOS, DF_DIAMOND_SCROLL_YPOS, DF_DIAMOND_SCROLL_WIDTH, MAX_RANK);
 			addChild(ctrl_diamond);
 		}	
 	
@@ -535,7 +535,7 @@ public class CtrlMainMenu : CtrlScene
 
 		int idx=0;
 		int Sy=0;
-		int nGAP = (int)DF_RANKING_YGAP;
+		int nGAP = DF_RANKING_YGAP;
 
 		// This is the player's own entry, index 100 when nMaxRank is 101.
 		int nShowRank = nMaxRank - 1;
@@ -543,7 +543,7 @@ public class CtrlMainMenu : CtrlScene
 		if (bShowRank)
 		{
 			// 내부 시간 
-			ci.draw( 2, "reset_back", 			(float)(GameManager.cx - 74),	48,true );
+			ci.draw( 2, "reset_back", 			GameManager.cx - 74,	48,true );
 
 			drawRankTime();
 			
@@ -554,8 +554,8 @@ public class CtrlMainMenu : CtrlScene
 			
 			if (rankPanel != null && rankPanel.isScroll())
 			{
-				ci.draw( 2, "scroll_back", 		(float)(GameManager.cx + 96),	110.0f,exPlane.Anchor.TopCenter,true );
-				ci.draw( 2, "scroll_bar", 		(float)(GameManager.cx + 98),	(float)(110+rankPanel.getActualScrl(259)),exPlane.Anchor.TopCenter,true );
+				ci.draw( 2, "scroll_back", 		GameManager.cx + 96,	110.0f,exPlane.Anchor.TopCenter,true );
+				ci.draw( 2, "scroll_bar", 		GameManager.cx + 98,	110+rankPanel.getActualScrl(259),exPlane.Anchor.TopCenter,true );
 			}
 			
 			if (rankPanel == null)
@@ -580,7 +580,7 @@ public class CtrlMainMenu : CtrlScene
 			{
 				// The page size is reused from the X constant of the ranking box, which is 50
 				// rows.
-				nPageSize = (int)DF_RANKING_BOX_XPOS;
+				nPageSize = DF_RANKING_BOX_XPOS;
 				// idx ends at the first entry with no ID or with negative nData, or at nMaxRank.
 				// That value is the count of filled rows.
 				for (idx=0; idx<nMaxRank; idx++)
@@ -780,9 +780,9 @@ public class CtrlMainMenu : CtrlScene
     
 	public override void onPaint()
 	{
-		infomationbox.draw((float)DF_INFOMATION_BOX_XPOS, DF_INFOMATION_BOX_YPOS);
+		infomationbox.draw(DF_INFOMATION_BOX_XPOS, DF_INFOMATION_BOX_YPOS);
 
-		rankingbox.draw((float)DF_RANKING_BOX_XPOS, DF_RANKING_BOX_YPOS);
+		rankingbox.draw(DF_RANKING_BOX_XPOS, DF_RANKING_BOX_YPOS);
 		
 		rankWnd();
 		

@@ -120,7 +120,7 @@ public class CtrlMainMenuFB : CtrlMainMenu
 					}
 					
 					// 랭킹 리프레시
-					ci.draw(2, "reset_back", (float)(GameManager.cx-74), 48, true);
+					ci.draw(2, "reset_back", GameManager.cx-74, 48, true);
 					drawRankTime();
 					
 					if (rankPanel != null && rankPanel.isScroll() == true)
@@ -333,7 +333,7 @@ public class CtrlMainMenuFB : CtrlMainMenu
 						// independent of scroll.
 						ny   = 7*margin + 106 - 20;
 						
-						ci.draw(2, "ranking_bar_mine", (float)x, (float)ny - 30, exPlane.Anchor.TopLeft, true);
+						ci.draw(2, "ranking_bar_mine", x, ny - 30, exPlane.Anchor.TopLeft, true);
 						
 						// An empty user name shows the no-rank text in place of the player's
 						// details.
@@ -346,14 +346,14 @@ public class CtrlMainMenuFB : CtrlMainMenu
 						}
 						else
 						{
-							ci.draw(7, MainApp.getInstance.strContryCode, (float)(404f+10f),(float)ny+10f-32, exPlane.Anchor.TopLeft, false);
+							ci.draw(7, MainApp.getInstance.strContryCode, 404f+10f,ny+10f-32, exPlane.Anchor.TopLeft, false);
 							
 							fontRank[mymargin].drawString(x + 50,ny - 6, exPlane.Anchor.MidCenter).setZ(Image2D.depth);
 							
 							if (MyfbShowImg != null) 
 							{
 								
-								MyfbShowImg.draw((float)(x+80),(float)(ny - 5), exPlane.Anchor.MidLeft).setZ(Image2D.depth);
+								MyfbShowImg.draw(x+80,ny - 5, exPlane.Anchor.MidLeft).setZ(Image2D.depth);
 							}
 							
 							if (fontLevel[mymargin] != null)

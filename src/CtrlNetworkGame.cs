@@ -710,28 +710,28 @@ public class CtrlNetworkGame : CtrlScene {
 
 		if(PacketSyncInfo.getInstance.IsAiMode() == true)
 		{
-			nMiniRID = (int)p1.RID;
-			nOtherID = (int)p1.RID;
+			nMiniRID = p1.RID;
+			nOtherID = p1.RID;
 		}
 		else
 		{
 			// p1 and p2 must be set before this scene is built; the constructor reads both.
-			if((int)p1.RID > (int)p2.RID)
+			if(p1.RID > p2.RID)
 			{
-				nMiniRID = (int)p2.RID;
+				nMiniRID = p2.RID;
 			}
 			else
 			{
-				nMiniRID = (int)p1.RID;
+				nMiniRID = p1.RID;
 			}
 			
 			if(MainApp.my.RID != p1.RID)
 			{
-				nOtherID = (int)p1.RID;
+				nOtherID = p1.RID;
 			}
 			else
 			{
-				nOtherID = (int)p2.RID;
+				nOtherID = p2.RID;
 			}
 		}
 
@@ -740,7 +740,7 @@ public class CtrlNetworkGame : CtrlScene {
             Debug.Log("ROOM_MASTER!!!! my.RID = " + MainApp.my.RID + "nMiniRID = " + nMiniRID);
             m_bRoomMaster = true;
 
-			nOtherID = (int)nMiniRID;
+			nOtherID = nMiniRID;
 
         }
 	
@@ -882,7 +882,7 @@ public class CtrlNetworkGame : CtrlScene {
 					nArrayFind[i] = 0;
 			}
 
-			while(IsCloseOpenCorrectCard( ((int)m_pPlayer[ 0 ].m_pCloseCard[nArrayFind[0] ].idx), ((int)m_pPlayer[ 1 ].m_pCloseCard[ nArrayFind[1] ].idx)))
+			while(IsCloseOpenCorrectCard( m_pPlayer[ 0 ].m_pCloseCard[nArrayFind[0] ].idx, m_pPlayer[ 1 ].m_pCloseCard[ nArrayFind[1] ].idx))
 			{
 				if(nArrayFind[0] == 0 && nArrayFind[1] == 0)
 				{
@@ -996,7 +996,7 @@ public class CtrlNetworkGame : CtrlScene {
 			        {
 						// FLOOR_ADD_CARD only takes effect after two copies arrive, one from each
 						// peer (see nFloorCheckCount).
-						MainApp.net.Talk((int)MSG_TYPE.FLOOR_ADD_CARD, (int)MainApp.my.RID);
+						MainApp.net.Talk((int)MSG_TYPE.FLOOR_ADD_CARD, MainApp.my.RID);
                     }
                 
 			}
@@ -1021,7 +1021,7 @@ public class CtrlNetworkGame : CtrlScene {
                 }
                 else
                 {
-				    MainApp.net.Talk((int)MSG_TYPE.DECK_CARD, GetPlayerMyIndex() , (int)MainApp.my.RID);
+				    MainApp.net.Talk((int)MSG_TYPE.DECK_CARD, GetPlayerMyIndex() , MainApp.my.RID);
                 }
 		}
 		
@@ -1643,7 +1643,7 @@ public class CtrlNetworkGame : CtrlScene {
                 if (PacketSyncInfo.getInstance.IsAiMode() == true)
 			        OnDeckCard( GetPlayerMyIndex() );
                 else
-				MainApp.net.Talk((int)MSG_TYPE.DECK_CARD, GetPlayerMyIndex() , (int)MainApp.my.RID);
+				MainApp.net.Talk((int)MSG_TYPE.DECK_CARD, GetPlayerMyIndex() , MainApp.my.RID);
 		}
 	}
 	
@@ -1998,7 +1998,7 @@ for (int i = 0 ; i < 2 ; i++) {
 						    }
 						    else
 						    {
-								MainApp.net.Talk((int)MSG_TYPE.FLOOR_ADD_CARD, (int)MainApp.my.RID);
+								MainApp.net.Talk((int)MSG_TYPE.FLOOR_ADD_CARD, MainApp.my.RID);
 						    }
 							}
 
@@ -2038,7 +2038,7 @@ for (int i = 0 ; i < 2 ; i++) {
 						    }
 						    else
 						    {
-								MainApp.net.Talk((int)MSG_TYPE.FLOOR_ADD_CARD, (int)MainApp.my.RID);
+								MainApp.net.Talk((int)MSG_TYPE.FLOOR_ADD_CARD, MainApp.my.RID);
 						    }
 							}
 

@@ -57,7 +57,7 @@ public class CtrlPopupPause : CtrlScene {
 	public override void onPaint () {
 		
 		ci.draw(2, "popup", px, py, true);
-		ci.draw(4, "txtOption2", (float)GameManager.cx, 220, exPlane.Anchor.TopCenter, true);
+		ci.draw(4, "txtOption2", GameManager.cx, 220, exPlane.Anchor.TopCenter, true);
 		ci.draw(4, "volumeBG", 78, 350, true);
 		
 		base.onPaint();

@@ -669,8 +669,8 @@ public class MainApp : MainBase
 						StageInfo.getInstance.SetMyID(my.Name); 
 						bDirty = true; break;
 			case 2 : 
-			case 3 : if(0 <= nV) { MainApp.nStar = (int)nV; if((int)nJob != 0) MainJob.Enqueue(nJob); }
-						else if((int)nJob != 0) MainJob.Enqueue(nJob);
+			case 3 : if(0 <= nV) { MainApp.nStar = (int)nV; if(nJob != 0) MainJob.Enqueue(nJob); }
+						else if(nJob != 0) MainJob.Enqueue(nJob);
 						bDirty = true;
 						break;
 			case 4 : bDirty = true; break;

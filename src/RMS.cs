@@ -226,7 +226,7 @@ public class RMS
 
 	public string readString(int nSize)
     {
-        byte[] by = (byte[])new byte[nSize];
+        byte[] by = new byte[nSize];
         readByteArray(by);
         return Encoding.Default.GetString(by);
 
@@ -239,7 +239,7 @@ public class RMS
         if (nSize == 0)
             return null;
 
-        byte[] by = (byte[])new byte[nSize];
+        byte[] by = new byte[nSize];
         readByteArray(by);
         string str = Encoding.Default.GetString(by);
 
@@ -267,7 +267,7 @@ public class RMS
 
 	public void writeByte(byte c)
 	{
-		iobuffer[nPosition++] = (byte)c;
+		iobuffer[nPosition++] = c;
 	}
 
 	public void writeShort(short c)

@@ -81,15 +81,15 @@ public class SoundManager : CustomObject
 	}
 	public void flushBGMVolume()
 	{
-		bgAudio.volume = (float)Ctrl.theSoundMgr.volBGM/100.0f;
+		bgAudio.volume = Ctrl.theSoundMgr.volBGM/100.0f;
 	}
 	public void flushSoundVolume()
 	{
-		bgAudio.volume = (float)Ctrl.theSoundMgr.volBGM/100.0f;
+		bgAudio.volume = Ctrl.theSoundMgr.volBGM/100.0f;
 		
 		foreach(Transform src in this.obj.transform)
 		{
-			src.gameObject.audio.volume = (float)Ctrl.theSoundMgr.volFX/100.0f;
+			src.gameObject.audio.volume = Ctrl.theSoundMgr.volFX/100.0f;
 		}
 	}
 	public void playFX(int idx)
@@ -99,7 +99,7 @@ public class SoundManager : CustomObject
 			foreach(Transform src in this.obj.transform)
 			{
 				if(src.name == idx.ToString()){
-					src.gameObject.audio.volume = (float)Ctrl.theSoundMgr.volFX/100.0f;
+					src.gameObject.audio.volume = Ctrl.theSoundMgr.volFX/100.0f;
 					src.gameObject.audio.Play();
 				}
 			}
