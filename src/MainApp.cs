@@ -147,7 +147,7 @@ public class MainApp : MainBase
 	
 	//--------------------------------------------------------------------
 	//--------------------------------------------------------------------
-	public CtrlMainMenu			ctrlMainMenu2		= null;
+	public CtrlMainMenu			ctrlMainMenu		= null;
 	public CtrlSingleGame		ctrlSingleGame		= null;
 	public CtrlNetworkGame		ctrlNetworkGame		= null;
 	public Image2D				option_popup		= null;
@@ -554,7 +554,7 @@ public class MainApp : MainBase
 		bDirty = true;
 		
 		Debug.Log("0Login Info Create Time SendRanking Call!");
-		if (ctrlMainMenu2 != null) {
+		if (ctrlMainMenu != null) {
 			Debug.Log("1Login Info Create Time SendRanking Call!");
 			if (!CtrlMainMenu.bShowRank) {
 				Debug.Log("2Login Info Create Time SendRanking Call!");
@@ -595,7 +595,7 @@ public class MainApp : MainBase
 				Debug.Log("strFID = " + strFID);
 			}
 			
-			if(ctrlMainMenu2 != null)
+			if(ctrlMainMenu != null)
 			{
 				CtrlMainMenu.rankList[i].nData = nDaller;
 				CtrlMainMenu.rankList[i].nLv = getLevel(nWin);
@@ -2170,17 +2170,17 @@ public class MainApp : MainBase
 							
 							ReleaseMyPhoto();
 							
-							if (ctrlMainMenu2 != null) {
+							if (ctrlMainMenu != null) {
 								unfocusingCtrl();
-								ctrlMainMenu2 = null;
+								ctrlMainMenu = null;
 							}
 							freeSeedStatus();
 						}
 						
 						
-						if(ctrlMainMenu2 == null) {	
-							ctrlMainMenu2 = TStoreInAppManager.Instance.FB_IsLogin() ? new CtrlMainMenuFB() : new CtrlMainMenu();
-							focusingCtrl(ctrlMainMenu2);
+						if(ctrlMainMenu == null) {	
+							ctrlMainMenu = TStoreInAppManager.Instance.FB_IsLogin() ? new CtrlMainMenuFB() : new CtrlMainMenu();
+							focusingCtrl(ctrlMainMenu);
 							nScene = 1;
 							Debug.Log ("elrotor CONNECT CHECK!!!");
 							if(!net.isConnected()) {
@@ -2212,8 +2212,8 @@ public class MainApp : MainBase
 								_startGame(0, 1, true, true);
 						
 								callState(def.GAMESTATE_NETWORK_PLAY, true);
-								if (ctrlMainMenu2 != null) {
-									ctrlMainMenu2 = null;
+								if (ctrlMainMenu != null) {
+									ctrlMainMenu = null;
 								}
 								  
 								ReleaseMainData();
@@ -2701,7 +2701,7 @@ public class MainApp : MainBase
 							if(imgMyPhoto != null) { imgMyPhoto.destroy(); imgMyPhoto = null; }
 							
 							ctrlOption = null; 
-							ctrlMainMenu2 = null;
+							ctrlMainMenu = null;
 							break;
 			case 1005 : 	nScene = 1; 
 							strRData[0] = def.getString(defText.Type.DATA_INITIAL);
@@ -2753,7 +2753,7 @@ public class MainApp : MainBase
 							ctrlOption = null;
 							returnState();
 							callState(def.GAMESTATE_TITLE, true); 
-							ctrlMainMenu2 = null;
+							ctrlMainMenu = null;
 							ReleaseMainData();
 						}
 						break;
@@ -2872,7 +2872,7 @@ public class MainApp : MainBase
 							if(nGameState == def.GAMESTATE_CONFIGURATION) { ctrlOption = null; 
 								returnState(); 
 								callState(def.GAMESTATE_TITLE, true); 
-								ctrlMainMenu2 = null;
+								ctrlMainMenu = null;
 								ReleaseMainData();
 							}
 						}
@@ -2914,8 +2914,8 @@ public class MainApp : MainBase
 						returnState(); 
 						if (StageInfo.getInstance.GetNowStage() != 1) _startGame(0, 1, true, false);
 						callState(def.GAMESTATE_SINGLEPLAY, true);
-						if(ctrlMainMenu2 != null) {
-							ctrlMainMenu2 = null;
+						if(ctrlMainMenu != null) {
+							ctrlMainMenu = null;
 						}
 						
 						ReleaseMainData();

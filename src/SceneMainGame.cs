@@ -215,7 +215,7 @@ public class SceneMainGame : GameManager {
 			{	
 				Debug.Log("0Resume Info Create Time SendRanking Call!");
 
-				if(MainApp.getInstance.ctrlMainMenu2 != null)
+				if(MainApp.getInstance.ctrlMainMenu != null)
 				{
 					Debug.Log("1Resume Info Create Time SendRanking Call!");
 					// The ranking request is skipped while the rank view is already shown.

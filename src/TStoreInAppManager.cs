@@ -34,12 +34,12 @@ public class TStoreInAppManager : MonoBehaviour {
 		}
 	}
 
-	public void FB_PostWall(string str1, string str2, string str3)
+	public void FB_PostWall(string strName, string strCaption, string strDescription)
 	{	
-		Debug.Log("Unity FB_PostWall() str1 = " + str1 + "str2 = " + str2 + "str3 = " + str3);
+		Debug.Log("Unity FB_PostWall() strName = " + strName + "strCaption = " + strCaption + "strDescription = " + strDescription);
 		try
 		{
-		AndroidManager.Instance.activity.Call("FB_PostWall", str1, str2, str3);
+		AndroidManager.Instance.activity.Call("FB_PostWall", strName, strCaption, strDescription);
 		} catch ( System.NullReferenceException ex )
 		{
 			
