@@ -179,7 +179,7 @@ public class Card
 	/// </summary>
 	public int setState(int nState)
 	{
-		if (nState == 5)
+		if (nState == CARDANI_OPEN_CARD_KILL_MOVE)
 		{
 			nCenterPlace = 1;
 		}
@@ -196,11 +196,11 @@ public class Card
 					imgBihind = null;
 				}
 				break;
-			case 2 : Ctrl.theSoundMgr.playFX(SoundManager.SND_CARDDEAL); break;	
-			case 5 : break;
-			case 6 : break;
+			case CARDANI_CENTER_MOVE : Ctrl.theSoundMgr.playFX(SoundManager.SND_CARDDEAL); break;	
+			case CARDANI_OPEN_CARD_KILL_MOVE : break;
+			case CARDANI_OPEN_CARD_MISS : break;
 			case 3 : break;
-			case 4 : Ctrl.theSoundMgr.playFX(SoundManager.SND_CARDGET); break;	
+			case CARDANI_NO_CARD_DECK_MOVE : Ctrl.theSoundMgr.playFX(SoundManager.SND_CARDGET); break;	
 			default : break;
 		}
 		return nCenterPlace;
@@ -256,7 +256,7 @@ public class Card
 				
 				bEnd = false;
 				break;
-			case 2 : //주인이 카드를 캔다.
+			case CARDANI_CENTER_MOVE : //주인이 카드를 캔다.
 				nDeltaTime = Time.deltaTime;
 				NowTime += nDeltaTime;
 					
@@ -274,7 +274,7 @@ public class Card
 					SetState(1);
 				}
 				break;
-			case 5 :
+			case CARDANI_OPEN_CARD_KILL_MOVE :
 				nDeltaTime = Time.deltaTime;
 				NowTime += nDeltaTime;
 
@@ -292,7 +292,7 @@ public class Card
 					SetState(6);
 				}
 				break;
-			case 6 :
+			case CARDANI_OPEN_CARD_MISS :
 				nDeltaTime = Time.deltaTime;
 				NowTime += nDeltaTime;
 		
@@ -333,7 +333,7 @@ public class Card
 					SetState(1);
 				}
 				break;
-			case 4 :
+			case CARDANI_NO_CARD_DECK_MOVE :
 				nDeltaTime = Time.deltaTime;
 				NowTime += nDeltaTime;
 

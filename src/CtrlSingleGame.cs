@@ -955,11 +955,11 @@ public class CtrlSingleGame : CtrlScene
 					// a miss, 2 is a card arriving at the centre, and 4 checks for a stuck board.
 					switch(m_pPlayer[i].GetPutCard().m_nPrevState)
 					{
-					case 5 :
+					case Card.CARDANI_OPEN_CARD_KILL_MOVE :
 						bShowXCardAni[m_pPlayer[i].GetPutCard().nCenterPlace] = true;
 						m_pPlayer[i].InitPutCard(true);
 						break;
-					case 2 :
+					case Card.CARDANI_CENTER_MOVE :
 						// The target is checked again on arrival because the other player may have
 						// changed the pile while the card was moving. If it no longer fits, the
 						// put is cancelled with a miss mark and the hand card gets state 6.
@@ -971,7 +971,7 @@ public class CtrlSingleGame : CtrlScene
 							m_pPlayer[i].InitPutCard(true);
 							if(m_pPlayer[i].m_pOpenCard[nHandCardNum] != null)
 							{
-								m_pPlayer[i].m_pOpenCard[nHandCardNum].setState(6);
+								m_pPlayer[i].m_pOpenCard[nHandCardNum].setState(Card.CARDANI_OPEN_CARD_MISS);
 							}
 						}
 						else 
@@ -1008,7 +1008,7 @@ public class CtrlSingleGame : CtrlScene
 							}
 						}
 						break;
-					case 4 :
+					case Card.CARDANI_NO_CARD_DECK_MOVE :
 						if(IsCheckNoCorrectCard())
 						{
 							bFloorCardMoveAni = true;
@@ -1560,7 +1560,7 @@ public class CtrlSingleGame : CtrlScene
 
 							m_pPlayer[1].GetPutCard().setCenterPlace(nCenterPlace);
 							m_pPlayer[1].m_pOpenCard[j].setCenterPlace(nCenterPlace);
-							m_pPlayer[1].m_pOpenCard[j].setState(2);
+							m_pPlayer[1].m_pOpenCard[j].setState(Card.CARDANI_CENTER_MOVE);
 
 							//쓰러질때 이펙트 처리...
 							bShowCardAni[nCenterPlace] = true;
@@ -1571,7 +1571,7 @@ public class CtrlSingleGame : CtrlScene
 
 							m_pPlayer[1].GetPutCard().setCenterPlace(nCenterPlace);
 							m_pPlayer[1].m_pOpenCard[j].setCenterPlace(nCenterPlace);
-							m_pPlayer[1].m_pOpenCard[j].setState(2);
+							m_pPlayer[1].m_pOpenCard[j].setState(Card.CARDANI_CENTER_MOVE);
 
 							//쓰러질때 이펙트 처리...
 							bShowCardAni[nCenterPlace] = true;
@@ -1615,7 +1615,7 @@ public class CtrlSingleGame : CtrlScene
 
 					m_pPlayer[0].GetPutCard().setCenterPlace(nCenterPlace);
 					m_pPlayer[0].m_pOpenCard[j].setCenterPlace(nCenterPlace);
-					m_pPlayer[0].m_pOpenCard[j].setState(2);
+					m_pPlayer[0].m_pOpenCard[j].setState(Card.CARDANI_CENTER_MOVE);
 
 					//쓰러질때 이펙트 처리...
 					bShowCardAni[nCenterPlace] = true;
@@ -1626,7 +1626,7 @@ public class CtrlSingleGame : CtrlScene
 
 					m_pPlayer[0].GetPutCard().setCenterPlace(nCenterPlace);
 					m_pPlayer[0].m_pOpenCard[j].setCenterPlace(nCenterPlace);
-					m_pPlayer[0].m_pOpenCard[j].setState(2);
+					m_pPlayer[0].m_pOpenCard[j].setState(Card.CARDANI_CENTER_MOVE);
 
 					//쓰러질때 이펙트 처리...
 					bShowCardAni[nCenterPlace] = true;
@@ -1641,9 +1641,9 @@ public class CtrlSingleGame : CtrlScene
 					m_pPlayer[0].SetPutCard(j);
 					
 					int nNextValue;
-					// On a miss, the card's setState(5) return value is stored as the put's centre
-					// place, which later picks the pile for the X effect.
-					nNextValue = m_pPlayer[0].m_pOpenCard[j].setState(5);
+					// On a miss, the card's setState return value is stored as the put's centre place,
+					// which later picks the pile for the X effect.
+					nNextValue = m_pPlayer[0].m_pOpenCard[j].setState(Card.CARDANI_OPEN_CARD_KILL_MOVE);
 					m_pPlayer[0].GetPutCard().setCenterPlace(nNextValue);
 					break;
 				default :

@@ -443,7 +443,7 @@ public class Player2
 					m_pOpenCard[i] = new Card (m_pCloseCard[nAllCount-1].nCardNum, nCardXpos[m_nPlayerKind, i], nCardYpos[m_nPlayerKind, i], false, m_nPlayerKind, nCardShowYpos[m_nPlayerKind]);
                 	// State 4 plays the sound and slides the new card in from off-screen to its
                 	// slot.
-                	m_pOpenCard[i].setState(4);
+                	m_pOpenCard[i].setState(Card.CARDANI_NO_CARD_DECK_MOVE);
 	                RemoveCloseCard();
 					SetPutCard(i);
 					nNowCardTime = 0.0f;
