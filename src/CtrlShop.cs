@@ -50,7 +50,7 @@ public class CtrlShop : CtrlScene
 	}
 	public override void onPaint()
 	{
-		Graphics2D.setColor(2147483648u);
+		Graphics2D.setColor(0x80000000);
 		Graphics2D.fillRect(0f, 0f, GameManager.ASW, GameManager.ASH);
 		this.ci.draw(4, "back", GameManager.cx, GameManager.cy, exPlane.Anchor.MidCenter, true);
 		this.ci.draw(4, "spade-shop", GameManager.cx, GameManager.cy - 144, exPlane.Anchor.MidCenter, true);
@@ -71,7 +71,7 @@ public class CtrlShop : CtrlScene
 			Debug.Log("999 EXIT");
 			// Closing covers the screen with a fill at the image depth before the scene changes.
 			Graphics2D.setZ(Image2D.depth);
-			Graphics2D.setColor(0u);
+			Graphics2D.setColor(0);
 			Graphics2D.fillRect(0f, 0f, GameManager.ASW, GameManager.ASH);
 		}
 		// The notification id is used directly as the next scene number.
